@@ -5,6 +5,7 @@ using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using SimpleJSON_Candy;
+using static Telvanex.CandyBase;
 
 namespace Telvanex.A7
 {

@@ -1,0 +1,196 @@
+// The player's side of the host: builds the chosen scene, turns each typed command into touches,
+// button presses and device events, lets the frames run, and prints the screen on `show`.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using NR_Busy;
+using Telvanex.A7;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Telvanex.Host
+{
+    public class Shell
+    {
+        /// <summary>Simulated time that passes after each action, as a player takes between moves.</summary>
+        public const float Settle = 1f;
+
+        readonly TextWriter _out;
+        bool _quit;
+
+        public Shell(TextWriter output)
+        {
+            _out = output;
+        }
+
+        public bool Quit { get { return _quit || Application.quitRequested; } }
+
+        public void Start(string scene, string prefsFile)
+        {
+            HostLoop.Reset();
+            PlayerPrefs.filePath = prefsFile;
+            Screen.width = 1080;
+            Screen.height = 1920;
+            Screen.dpi = 420;
+            if (scene == "busy") BusyScene.Build(); else GameScene.Build();
+            HostLoop.Run(Settle);
+        }
+
+        public void Run(string line)
+        {
+            List<string> a = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToList();
+            if (a.Count == 0 || a[0].StartsWith("#") || Quit) return;
+            _out.WriteLine("> " + line.Trim());
+            string arg = a.Count > 1 ? a[1] : null;
+            switch (a[0])
+            {
+                case "click":
+                    Button button = Active(arg) == null ? null : Active(arg).GetComponent<Button>();
+                    if (button == null || !button.IsInteractable()) _out.WriteLine("cannot press " + arg);
+                    else button.onClick.Invoke();
+                    break;
+                case "drag":
+                case "tap":
+                    Drag(arg, a.Skip(2).ToList());
+                    break;
+                case "touch":
+                    Vector2 p = new Vector2(Number(a[1]), Number(a[2]));
+                    Touch(p, TouchPhase.Began);
+                    Touch(p, TouchPhase.Ended);
+                    break;
+                case "key":
+                    Input.SetKeyUp(KeyCode.Escape);
+                    HostLoop.Frame();
+                    break;
+                case "type":
+                    InputField field = Active(arg).GetComponent<InputField>();
+                    field.text = a[2];
+                    field.onEndEdit.Invoke(a[2]);
+                    break;
+                case "toggle":
+                    Active(arg).GetComponent<Toggle>().isOn = a[2] == "on";
+                    break;
+                case "answer":
+                    if (!AndroidPopUpBase.Answer(arg == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO)) _out.WriteLine("no dialog is open");
+                    break;
+                case "wait":
+                    HostLoop.Run(Number(arg));
+                    return;
+                case "deeplink":
+                    GameObject.Find("UnityDeeplinks").GetComponent<UnityDeeplinks>().onDeeplink(arg);
+                    break;
+                case "pause":
+                case "resume":
+                    HostLoop.SendApplicationPause(a[0] == "pause");
+                    break;
+                case "show":
+                    Show(arg);
+                    return;
+                case "dump":
+                    Dump(Active(arg).transform, "");
+                    return;
+                case "quit":
+                    _quit = true;
+                    return;
+                default:
+                    _out.WriteLine("unknown command: " + a[0]);
+                    return;
+            }
+            HostLoop.Run(Settle);
+        }
+
+        static float Number(string s)
+        {
+            return float.Parse(s, CultureInfo.InvariantCulture);
+        }
+
+        static GameObject Active(string name)
+        {
+            return name == null ? null : GameObject.Find(name);
+        }
+
+        static void Touch(Vector2 position, TouchPhase phase)
+        {
+            Input.SetTouches(new Touch { position = position, phase = phase });
+            HostLoop.Frame();
+        }
+
+        /// <summary>
+        /// Touches down on the active object under root that shows the first text, moves through the
+        /// others and lifts. A letter that shows twice is taken once per drag.
+        /// </summary>
+        void Drag(string root, List<string> texts)
+        {
+            GameObject rootObject = Active(root);
+            if (rootObject == null)
+            {
+                _out.WriteLine("no active " + root);
+                return;
+            }
+            List<Text> used = new List<Text>();
+            List<Vector2> points = new List<Vector2>();
+            foreach (string text in texts)
+            {
+                Text target = rootObject.GetComponentsInChildren<Text>().FirstOrDefault(t => t.text == text && !used.Contains(t));
+                if (target == null)
+                {
+                    _out.WriteLine("no text " + text + " under " + root);
+                    return;
+                }
+                used.Add(target);
+                Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
+                points.Add(new Vector2(screen.x, screen.y));
+            }
+            for (int i = 0; i < points.Count; i++)
+            {
+                Touch(points[i], i == 0 ? TouchPhase.Began : TouchPhase.Moved);
+            }
+            Touch(points[points.Count - 1], TouchPhase.Ended);
+        }
+
+        void Show(string name)
+        {
+            if (CandyBase.instance != null)
+            {
+                _out.WriteLine("scene: " + (CandyBase.instance.currentScene == null ? "-" : CandyBase.instance.currentScene.name));
+                _out.WriteLine("popup: " + (CandyBase.instance.currentPopup == null ? "-" : CandyBase.instance.currentPopup.name));
+            }
+            foreach (AndroidPopUpBase popUp in AndroidPopUpBase.Open)
+            {
+                _out.WriteLine("dialog: " + popUp.title + ": " + Flat(popUp.message));
+            }
+            IEnumerable<GameObject> roots = name == null ? HostLoop.Objects.Where(o => o.transform.parent == null) : new[] { Active(name) };
+            foreach (GameObject root in roots.Where(r => r != null && r.activeInHierarchy))
+            {
+                foreach (busyController busy in root.GetComponentsInChildren<busyController>())
+                {
+                    SpriteRenderer[] parts = busy.GetComponentsInChildren<SpriteRenderer>();
+                    _out.WriteLine(busy.name + ": " + parts.Length + " parts" + string.Concat(parts.Select(s => " " + s.color.a.ToString("0.00", CultureInfo.InvariantCulture))));
+                }
+                foreach (Text text in root.GetComponentsInChildren<Text>())
+                {
+                    Vector3 scale = text.transform.lossyScale;
+                    if (text.color.a > 0.001f && scale.x != 0 && scale.y != 0 && !string.IsNullOrEmpty(text.text))
+                    {
+                        _out.WriteLine(text.name + ": " + Flat(text.text));
+                    }
+                }
+            }
+        }
+
+        void Dump(Transform t, string indent)
+        {
+            Text tx = t.GetComponent<Text>();
+            _out.WriteLine(indent + t.name + " active=" + t.gameObject.activeSelf + " pos=" + t.position + " scale=" + t.lossyScale + (tx != null ? " text=" + tx.text + " a=" + tx.color.a : ""));
+            foreach (Transform c in t) Dump(c, indent + "  ");
+        }
+
+        static string Flat(string s)
+        {
+            return s.Replace("\r", "").Replace("\n", " / ");
+        }
+    }
+}

@@ -1,0 +1,45 @@
+// Plays the host's scene from commands, as a player would, and returns what the screen printed.
+using System;
+using System.IO;
+using Telvanex.Host;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Telvanex.Tests
+{
+    public sealed class Play : IDisposable
+    {
+        readonly string _prefs = Path.Combine(Path.GetTempPath(), "a7test-" + Guid.NewGuid().ToString("N") + ".json");
+        readonly StringWriter _out = new StringWriter();
+        Shell _shell;
+
+        /// <summary>Starts the game (again) on this play's saved prefs.</summary>
+        public Play Start(string scene = "game")
+        {
+            TextWriter console = Console.Out;
+            Console.SetOut(_out);
+            try { (_shell = new Shell(_out)).Start(scene, _prefs); }
+            finally { Console.SetOut(console); }
+            return this;
+        }
+
+        /// <summary>Runs the commands and returns what they printed.</summary>
+        public string Run(params string[] commands)
+        {
+            TextWriter console = Console.Out;
+            int from = _out.GetStringBuilder().Length;
+            Console.SetOut(_out);
+            try { foreach (string c in commands) _shell.Run(c); }
+            finally { Console.SetOut(console); }
+            return _out.ToString().Substring(from);
+        }
+
+        public string All => _out.ToString();
+
+        public void Dispose()
+        {
+            File.Delete(_prefs);
+        }
+    }
+}
