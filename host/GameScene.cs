@@ -495,7 +495,7 @@ namespace Telvanex.Host
             GameObject dude = Img("JP Message Dude", root, -1.8f, -6.137f, 8.9f, 10.28f).gameObject;
             Spr("JP Message Eyelids", dude, 0, 0);
             Tw(dude, "JP_MESSAGE_ENTRY", DOTweenAnimationType.LocalMove, dude.transform.localPosition, 0.5f).onComplete.AddListener(message.ShowMessages);
-            Tw(dude, "JP_MESSAGE_EXIT", DOTweenAnimationType.LocalMove, new Vector3(0, -15f, 0), 0.5f, true);
+            Tw(dude, "JP_MESSAGE_EXIT", DOTweenAnimationType.LocalMove, new Vector3(0, -15f, 0), 0.5f, true).onComplete.AddListener(message.NextAction);
 
             Text continueText = Txt("JP Message Continue Text", root, "tap anywhere to continue", 0, -8.5f);
             continueText.gameObject.AddComponent<Shadow>();

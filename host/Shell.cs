@@ -50,7 +50,7 @@ namespace Telvanex.Host
                 case "click":
                     Button button = Active(arg) == null ? null : Active(arg).GetComponent<Button>();
                     if (button == null || !button.IsInteractable()) _out.WriteLine("cannot press " + arg);
-                    else button.onClick.Invoke();
+                    else button.OnPointerClick(null);
                     break;
                 case "drag":
                 case "tap":

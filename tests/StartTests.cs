@@ -4,6 +4,16 @@ namespace Telvanex.Tests
 {
     public class StartTests
     {
+        /// <summary>The first-run tutorial through its three levels, as a new player plays it.</summary>
+        public static readonly string[] Tutorial =
+        {
+            "click \"JP Message\"", "wait 4", "click \"JP Message\"", "wait 3",
+            "drag \"Noodle Canvas\" I N", "wait 2", "drag \"Noodle Canvas\" W I N", "wait 8",
+            "click \"Stir Button\"", "wait 3", "drag \"Noodle Canvas\" U P", "wait 2", "drag \"Noodle Canvas\" C U P", "wait 8",
+            "click \"Hint Button\"", "wait 3", "drag \"Noodle Canvas\" A T", "wait 3", "click \"JP Message\"", "wait 2",
+            "drag \"Noodle Canvas\" C A T", "wait 2", "drag \"Noodle Canvas\" A C T", "wait 8",
+        };
+
         [Fact]
         public void NewPlayerIsWelcomedAndTaughtTheFirstWord()
         {
@@ -15,6 +25,32 @@ namespace Telvanex.Tests
             string screen = play.Run("show");
             Assert.Contains("Letter: I", screen);
             Assert.Contains("spell the other word and 'WIN'", screen);
+        }
+
+        [Fact]
+        public void TutorialLevelsLeadToTheFourthLevelWithPoints()
+        {
+            using Play play = new Play().Start();
+            play.Run(Tutorial);
+            string screen = play.Run("show");
+            Assert.Contains("Game Level Title: American Café #4", screen);
+            Assert.Contains("popup: -", screen);
+            play.Run("key escape", "wait 1");
+            screen = play.Run("show");
+            Assert.Contains("scene: Home", screen);
+            Assert.Contains("Home Experience: 3", screen);
+            Assert.Contains("Home Position: Dishwasher", screen);
+        }
+
+        [Fact]
+        public void BackOnHomeAsksToQuitAndYesQuits()
+        {
+            using Play play = new Play().Start();
+            play.Run(Tutorial);
+            play.Run("key escape", "wait 1", "key escape");
+            Assert.Contains("dialog: Quit?: Are you sure you want to quit the game?", play.Run("show"));
+            play.Run("answer no", "key escape", "answer yes");
+            Assert.True(UnityEngine.Application.quitRequested);
         }
     }
 }

@@ -8,13 +8,13 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum DOTweenAnimationType { None, Move, LocalMove, Scale, Fade }
+    public enum DOTweenAnimationType { None, Move, LocalMove, Rotate, Scale, Fade }
 
     public class DOTweenAnimation : MonoBehaviour
     {
         public string id = "";
         public DOTweenAnimationType animationType = DOTweenAnimationType.Move;
-        public Vector3 endValueV3;
+        public Vector3 endValueV3;           // the position (Move, LocalMove), Euler angles (Rotate) or scale (Scale)
         public float endValueFloat;          // the alpha of a Fade
         public float duration = 1f;
         public float delay;
@@ -41,6 +41,8 @@ namespace DG.Tweening
                     t = TweenManager.Vector(gameObject, () => tr.position, v => tr.position = v, endValueV3, duration); break;
                 case DOTweenAnimationType.LocalMove:
                     t = TweenManager.Vector(gameObject, () => tr.localPosition, v => tr.localPosition = v, endValueV3, duration); break;
+                case DOTweenAnimationType.Rotate:   // local Euler angles, each axis the short way round
+                    t = TweenManager.Vector(gameObject, () => Near(tr.localEulerAngles, endValueV3), v => tr.localEulerAngles = v, endValueV3, duration); break;
                 case DOTweenAnimationType.Scale:
                     t = TweenManager.Vector(gameObject, () => tr.localScale, v => tr.localScale = v, endValueV3, duration); break;
                 case DOTweenAnimationType.Fade:
@@ -60,6 +62,14 @@ namespace DG.Tweening
             t.SetDelay(delay).SetEase(easeType).OnComplete(() => onComplete?.Invoke());
             if (isFrom) t.From(isRelative);
             tween = t;
+        }
+
+        static Vector3 Near(Vector3 a, Vector3 to) => new Vector3(Near(a.x, to.x), Near(a.y, to.y), Near(a.z, to.z));
+        static float Near(float a, float to)
+        {
+            while (a - to > 180f) a -= 360f;
+            while (to - a > 180f) a += 360f;
+            return a;
         }
     }
 }

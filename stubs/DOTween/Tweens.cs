@@ -158,6 +158,8 @@ namespace DG.Tweening
 
         internal static List<Tween> All => Active;
 
+        internal static bool TargetGone(Tween t) => t.target is UnityEngine.Object o && o == null;   // destroyed
+
         static void Clear()
         {
             foreach (Tween t in Active) { t.killed = true; t.playing = false; }
@@ -166,12 +168,15 @@ namespace DG.Tweening
 
         static void Update()
         {
+            Exception first = null;   // every tween advances; the first callback error is passed on afterwards
             foreach (Tween t in Active.ToArray())
             {
                 if (t.killed) continue;
-                if (t.target is UnityEngine.Object o && o == null) { t.Kill(); continue; }  // target destroyed
-                t.Advance(HostLoop.deltaTime);
+                if (TargetGone(t)) { t.Kill(); continue; }
+                try { t.Advance(HostLoop.deltaTime); }
+                catch (Exception e) { first = first ?? e; }
             }
+            if (first != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(first).Throw();
         }
 
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float e) => a + (b - a) * e;
@@ -248,12 +253,12 @@ namespace DG.Tweening
             return found.Count;
         }
 
-        /// <summary>The live tweens (playing, paused or completed but not killed) with this id.</summary>
+        /// <summary>The live tweens (playing, paused or completed but not killed, target not destroyed) with this id.</summary>
         public static List<Tween> TweensById(object id, bool playingOnly = false)
         {
             List<Tween> found = new List<Tween>();
             foreach (Tween t in TweenManager.All)
-                if (!t.killed && Equals(t.id, id) && (!playingOnly || t.playing)) found.Add(t);
+                if (!t.killed && !TweenManager.TargetGone(t) && Equals(t.id, id) && (!playingOnly || t.playing)) found.Add(t);
             return found;
         }
     }

@@ -223,6 +223,7 @@ namespace UnityEngine
         }
 
         internal static void Report(Exception e) { errors.Add(e); Debug.LogException(e); }
+        internal static void Guard(Action a) { try { a(); } catch (Exception e) { Report(e); } }
     }
 
     public static class Time

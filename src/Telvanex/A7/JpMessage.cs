@@ -336,6 +336,7 @@ public class JpMessage : CandyPopup {
                         text1CustomSize = 77;
                         Game.instance.EnableLettersForOnBoarding();
                         Game.instance.SinkLetterForOnBoarding("C");
+                        CandyBase.UnblockInteraction();
                     };
                     nextAction = delegate() {
                         CryptoPlayerPrefs.SetInt("onBoardStep", 0);

@@ -7,8 +7,9 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>Listeners are called in the order added. Instantiate copies them; a listener that is a method of a
-    /// component inside the copied hierarchy is re-bound to that component's copy.</summary>
+    /// <summary>Listeners are called in the order added; an exception goes to Invoke's caller, as in Unity.
+    /// Instantiate copies the listeners; one that is a method of a component inside the copied hierarchy is
+    /// re-bound to that component's copy.</summary>
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -21,12 +22,6 @@ namespace UnityEngine.Events
             c.listeners = listeners.ConvertAll(d => UnityEngine.Cloner.Remap(d, map));
             return c;
         }
-        protected void Fire(params object[] args)
-        {
-            foreach (var d in listeners.ToArray())
-                try { d.DynamicInvoke(args); }
-                catch (System.Reflection.TargetInvocationException e) { HostLoop.Report(e.InnerException ?? e); }
-        }
     }
 
     [Serializable]
@@ -34,7 +29,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void Invoke() => Fire();
+        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
     [Serializable]
@@ -42,6 +37,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void Invoke(T0 arg0) => Fire(arg0);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
 }

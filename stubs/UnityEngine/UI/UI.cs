@@ -99,10 +99,11 @@ namespace UnityEngine.UI
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-        /// <summary>A press: fires onClick when the button is active, enabled and interactable.</summary>
+        /// <summary>A press as the event system delivers it: fires onClick when the button is active, enabled and
+        /// interactable; a listener's exception is logged (and kept in HostLoop.Errors), not thrown.</summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+            if (IsActive() && IsInteractable()) HostLoop.Guard(m_OnClick.Invoke);
         }
     }
 
@@ -150,7 +151,7 @@ namespace UnityEngine.UI
         }
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable()) isOn = !isOn;
+            if (IsActive() && IsInteractable()) HostLoop.Guard(() => isOn = !isOn);
         }
     }
 
