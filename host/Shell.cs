@@ -89,9 +89,6 @@ namespace Telvanex.Host
                 case "show":
                     Show(arg);
                     return;
-                case "dump":
-                    Dump(Active(arg).transform, "");
-                    return;
                 case "quit":
                     _quit = true;
                     return;
@@ -179,13 +176,6 @@ namespace Telvanex.Host
                     }
                 }
             }
-        }
-
-        void Dump(Transform t, string indent)
-        {
-            Text tx = t.GetComponent<Text>();
-            _out.WriteLine(indent + t.name + " active=" + t.gameObject.activeSelf + " pos=" + t.position + " scale=" + t.lossyScale + (tx != null ? " text=" + tx.text + " a=" + tx.color.a : ""));
-            foreach (Transform c in t) Dump(c, indent + "  ");
         }
 
         static string Flat(string s)

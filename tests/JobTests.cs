@@ -1,0 +1,80 @@
+using Xunit;
+
+namespace Telvanex.Tests
+{
+    /// <summary>Jobs a player reaches after the tutorial, each through the host's scene.</summary>
+    public class JobTests
+    {
+        static Play AfterTutorial()
+        {
+            Play play = new Play().Start();
+            play.Run(StartTests.Tutorial);
+            return play;
+        }
+
+        [Fact]
+        public void StoreShowsPricesAndAnUnpaidPurchaseGrantsNothing()
+        {
+            using Play play = AfterTutorial();
+            string store = play.Run("click \"Store Button\"", "show \"Store Panel\"");
+            Assert.Contains("Store Product 1 Button Text: $0.99", store);
+            Assert.Contains("Store Product 5 Button Text: $19.99", store);
+            string after = play.Run("click \"Store Product 1 Button\"", "show");
+            Assert.Contains("[store] purchase com.telvanex.apollo7.iap1: not paid", after);
+            Assert.Contains("Current Hint Count: +3", after);
+        }
+
+        [Fact]
+        public void DictionaryLooksUpKnownUnknownAndEmptyWords()
+        {
+            using Play play = AfterTutorial();
+            string found = play.Run("click \"Menu Button\"", "click \"Menu Dictionary Button\"", "type \"Dictionary Lookup Input\" cat", "click \"Dictionary Lookup Button\"", "show");
+            Assert.Contains("scene: Dictionary", found);
+            Assert.Contains("Dictionary Word: cat", found);
+            Assert.DoesNotContain("Dictionary Missing Definition", found);
+            string missing = play.Run("click \"Dictionary Close Button\"", "click \"Menu Button\"", "click \"Menu Dictionary Button\"", "type \"Dictionary Lookup Input\" zzz", "click \"Dictionary Lookup Button\"", "show");
+            Assert.Contains("Dictionary Word: zzz", missing);
+            Assert.Contains("Dictionary Missing Definition", missing);
+            string empty = play.Run("click \"Dictionary Close Button\"", "click \"Menu Button\"", "click \"Menu Dictionary Button\"", "type \"Dictionary Lookup Input\" \" \"", "click \"Dictionary Lookup Button\"", "show");
+            Assert.Contains("scene: Game", empty);
+            Assert.Contains("popup: -", empty);
+        }
+
+        [Fact]
+        public void PauseSchedulesNotificationsAndResumeCancelsThem()
+        {
+            using Play play = AfterTutorial();
+            string paused = play.Run("pause");
+            Assert.Contains("[notification] scheduled #1", paused);
+            Assert.Contains("Open now to claim 2 free hints!", paused);
+            string resumed = play.Run("resume");
+            Assert.Contains("[notification] cancelled #1", resumed);
+            Assert.Contains("[notification] cancelled #2", resumed);
+        }
+
+        [Fact]
+        public void CouponLinkWithoutCodeOrServerSaysNetworkError()
+        {
+            using Play play = AfterTutorial();
+            Assert.Contains("dialog: Error: There was an error with the network", play.Run("deeplink a7android-hints://nothing", "show"));
+            play.Run("answer yes");
+            System.Environment.SetEnvironmentVariable("A7_URL_MAP", "https://coupon-credit.example/=http://127.0.0.1:9/");
+            try
+            {
+                Assert.Contains("dialog: Error: There was an error with the network", play.Run("deeplink a7android-hints://cc=GIFT10", "show"));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("A7_URL_MAP", null);
+            }
+        }
+
+        [Fact]
+        public void SavedLevelIsRestoredOnTheNextStart()
+        {
+            using Play play = AfterTutorial();
+            play.Run("drag \"Noodle Canvas\" T O", "wait 2");
+            Assert.Contains("Letter: T", play.Start().Run("show"));
+        }
+    }
+}
