@@ -40,6 +40,7 @@ namespace Telvanex.Tests
             Assert.Contains("scene: Home", screen);
             Assert.Contains("Home Experience: 3", screen);
             Assert.Contains("Home Position: Dishwasher", screen);
+            Assert.Contains("Pack Title: American Café", play.Run("click \"Home Play Button\"", "show"));
         }
 
         [Fact]
