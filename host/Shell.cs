@@ -48,7 +48,7 @@ namespace Telvanex.Host
             switch (a[0])
             {
                 case "click":
-                    Button button = Active(arg) == null ? null : Active(arg).GetComponent<Button>();
+                    Button button = Active(arg) == null ? Showing(arg) : Active(arg).GetComponent<Button>();
                     if (button == null || !button.IsInteractable()) _out.WriteLine("cannot press " + arg);
                     else button.OnPointerClick(null);
                     break;
@@ -109,6 +109,13 @@ namespace Telvanex.Host
             return name == null ? null : GameObject.Find(name);
         }
 
+        /// <summary>The active button whose own texts include this one, as a player picks a list cell by what it says.</summary>
+        static Button Showing(string text)
+        {
+            return HostLoop.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Button>())
+                .FirstOrDefault(b => b != null && b.GetComponentsInChildren<Text>().Any(t => t.text == text));
+        }
+
         static void Touch(Vector2 position, TouchPhase phase)
         {
             Input.SetTouches(new Touch { position = position, phase = phase });
@@ -166,6 +173,10 @@ namespace Telvanex.Host
                 {
                     SpriteRenderer[] parts = busy.GetComponentsInChildren<SpriteRenderer>();
                     _out.WriteLine(busy.name + ": " + parts.Length + " parts" + string.Concat(parts.Select(s => " " + s.color.a.ToString("0.00", CultureInfo.InvariantCulture))));
+                }
+                foreach (Image board in root.GetComponentsInChildren<Image>().Where(i => i.name == "Superlative"))
+                {
+                    _out.WriteLine("Superlative: " + board.sprite.name);
                 }
                 foreach (Text text in root.GetComponentsInChildren<Text>())
                 {

@@ -25,6 +25,11 @@ namespace Telvanex.Tests
             string screen = play.Run("show");
             Assert.Contains("Letter: I", screen);
             Assert.Contains("spell the other word and 'WIN'", screen);
+            play.Run("drag \"Noodle Canvas\" W I N", "wait 2");
+            screen = play.Run("show");
+            Assert.Contains("Superlative: a7_superlative", screen);
+            Assert.Contains("Title Name: Dishwasher", screen);
+            Assert.Contains("Experience Points: 1pt", screen);
         }
 
         [Fact]
@@ -41,6 +46,23 @@ namespace Telvanex.Tests
             Assert.Contains("Home Experience: 3", screen);
             Assert.Contains("Home Position: Dishwasher", screen);
             Assert.Contains("Pack Title: American Café", play.Run("click \"Home Play Button\"", "show"));
+        }
+
+        [Fact]
+        public void LevelListReplaysASolvedLevelWithoutPointsAndRefusesLockedOnes()
+        {
+            using Play play = new Play().Start();
+            play.Run(Tutorial);
+            play.Run("key escape", "wait 1", "click \"Home Play Button\"", "click \"Italian Café\"");
+            Assert.Contains("scene: Pack Select", play.Run("show"));
+            play.Run("click \"American Café\"", "click \"Level 5\"");
+            Assert.Contains("Level Solved: Not Solved", play.Run("show"));
+            play.Run("click \"Level 2\"", "drag \"Noodle Canvas\" U P", "wait 2", "drag \"Noodle Canvas\" C U P", "wait 1");
+            string board = play.Run("show");
+            Assert.Contains("Game Level Title: American Café #2", board);
+            Assert.Contains("Superlative: a7_superlative", board);
+            Assert.DoesNotContain("Experience Points", board);
+            Assert.Contains("Game Level Title: American Café #3", play.Run("wait 6", "show"));
         }
 
         [Fact]
