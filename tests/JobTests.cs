@@ -12,6 +12,15 @@ namespace Telvanex.Tests
             return play;
         }
 
+        /// <summary>Moves the saved progress to that many levels, as a progress coupon does, and starts again there.</summary>
+        static Play At(int levels)
+        {
+            Play play = AfterTutorial();
+            Telvanex.A7.Main.MainInstance().CandyCreditRedeemedValue(levels, "a7android-progress");
+            play.Run("answer yes");
+            return play.Start();
+        }
+
         [Fact]
         public void StoreShowsPricesAndAnUnpaidPurchaseGrantsNothing()
         {
@@ -22,6 +31,16 @@ namespace Telvanex.Tests
             string after = play.Run("click \"Store Product 1 Button\"", "show");
             Assert.Contains("[store] purchase com.telvanex.apollo7.iap1: not paid", after);
             Assert.Contains("Current Hint Count: +3", after);
+        }
+
+        [Fact]
+        public void FreeHintButtonPlaysAVideoThatAddsAHint()
+        {
+            using Play play = At(11);
+            Assert.Contains("Free Hint Button Text: Free Hint", play.Run("wait 4", "show"));
+            string after = play.Run("click \"Free Hint Button\"", "show");
+            Assert.Contains("[ad] rewarded video shown", after);
+            Assert.Contains("Current Hint Count: +4", after);
         }
 
         [Fact]

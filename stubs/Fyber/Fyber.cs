@@ -1,5 +1,5 @@
-// Stands in for the Fyber ads SDK (FyberPlugin): a request makes an ad of its format available on a
-// later frame; Ad.Start prints [ad], raises AdStarted, and on a later frame AdFinished "CLOSE_FINISHED".
+// Stands in for the Fyber ads SDK (FyberPlugin): a request makes an ad of its format available after
+// the seconds a download takes (a request while one of its format downloads joins that one); Ad.Start prints [ad], raises AdStarted, and on a later frame AdFinished "CLOSE_FINISHED".
 using System;
 using UnityEngine;
 
@@ -32,11 +32,18 @@ namespace FyberPlugin {
 		static FyberCallback() {
 			HostLoop.Resetting += () => {
 				NativeError = null; AdAvailable = null; AdNotAvailable = null;
-				RequestFail = null; AdStarted = null; AdFinished = null;
+				RequestFail = null; AdStarted = null; AdFinished = null; downloading.Clear();
 			};
 		}
 
-		internal static void Available(AdFormat format) { Later.Run(() => AdAvailable?.Invoke(new Ad(format))); }
+		const float downloadSeconds = 3;
+
+		static readonly System.Collections.Generic.HashSet<AdFormat> downloading = new System.Collections.Generic.HashSet<AdFormat>();
+
+		internal static void Available(AdFormat format) {
+			if (!downloading.Add(format)) return;
+			Later.After(downloadSeconds, () => { downloading.Remove(format); AdAvailable?.Invoke(new Ad(format)); });
+		}
 
 		internal static void Shown(Ad ad) {
 			AdStarted?.Invoke(ad);
