@@ -56,6 +56,27 @@ namespace Telvanex.Host
             return i;
         }
 
+        /// <summary>
+        /// Puts an element built in world units into canvas units (1/100 of a unit), as the boards, lists and
+        /// overlays are: the code sizes and places their insides in canvas units.
+        /// </summary>
+        static T Hundredths<T>(T c) where T : Component
+        {
+            c.transform.localScale = c.transform.localScale * 0.01f;
+            Grow((RectTransform)c.transform);
+            return c;
+        }
+
+        static void Grow(RectTransform t)
+        {
+            t.sizeDelta = t.sizeDelta * 100;
+            foreach (Transform child in t)
+            {
+                child.localPosition = child.localPosition * 100;
+                Grow((RectTransform)child);
+            }
+        }
+
         static Button Btn(string name, GameObject parent, UnityAction onClick, string label = null, float x = 0, float y = 0)
         {
             Button b = Img(name, parent, x, y).gameObject.AddComponent<Button>();
@@ -75,6 +96,7 @@ namespace Telvanex.Host
             t.delay = delay;
             t.isRelative = relative;
             t.autoPlay = false;
+            if (go.activeInHierarchy) t.CreateTween();   // it woke before its fields were set
             return t;
         }
 
@@ -278,7 +300,7 @@ namespace Telvanex.Host
         static Home BuildHome(GameObject main)
         {
             GameObject root = Go("Home", main);
-            Img("Home Blackboard", root, 0, 0, 11f, 19f);
+            Hundredths(Img("Home Blackboard", root, 0, 0, 11f, 19f));
             Txt("Home Title", root, "Letter Soup", 0, 7f);
             Home home = root.AddComponent<Home>();
             home.sophisticationText = Txt("Home Experience", root, "", 0, 4f);
@@ -300,7 +322,8 @@ namespace Telvanex.Host
             RectTransform board = (RectTransform)Img("Pack Blackboard", root, 0, -1f, 11f, 17f).transform;
             board.localScale = Vector3.one;
             Btn("Pack Logo Button", root, () => Main.MainInstance().LogoButton(), "Cafés", 0, 8.5f);
-            ScrollView("Pack Scroll View", "Pack Scroll Content", board.gameObject);
+            List("Pack Scroll View", "Pack Scroll Content", board.gameObject);
+            Hundredths(board);
             return root.AddComponent<PackSelect>();
         }
 
@@ -309,7 +332,8 @@ namespace Telvanex.Host
             GameObject root = Go("Level Select", main);
             RectTransform board = (RectTransform)Img("Level Blackboard", root, 0, -1f, 11f, 17f).transform;
             Btn("Level Logo Button", root, () => Main.MainInstance().LogoButton(), "Levels", 0, 8.5f);
-            ScrollView("Level Scroll View", "Level Scroll Content", board.gameObject);
+            List("Level Scroll View", "Level Scroll Content", board.gameObject);
+            Hundredths(board);
             return root.AddComponent<LevelSelect>();
         }
 
@@ -321,13 +345,23 @@ namespace Telvanex.Host
             return scroll;
         }
 
+        /// <summary>A list that fills down from the top of the board: the code places cells below the content's top.</summary>
+        static void List(string name, string contentName, GameObject board)
+        {
+            ScrollRect list = ScrollView(name, contentName, board);
+            list.transform.localPosition = new Vector3(0, 8f, 0);
+            ((RectTransform)list.transform).pivot = new Vector2(0.5f, 1f);
+            list.content.pivot = new Vector2(0.5f, 1f);
+        }
+
         static void BuildInstructions(GameObject main)
         {
             GameObject root = Go("Instructions", main);
-            Img("Instructions BG Image", root, 0, 0, 11f, 20f);
-            Img("Instructions Frame", root, 0, 0, 10.5f, 19.5f);
-            CandyScrollRect scroll = (CandyScrollRect)ScrollView("Instructions Scroll View", "Instructions Content", root, 10f, 16f);
+            GameObject bg = Img("Instructions BG Image", root, 0, 0, 11f, 20f).gameObject;
+            Img("Instructions Frame", bg, 0, 0, 10.5f, 19.5f);
+            CandyScrollRect scroll = (CandyScrollRect)ScrollView("Instructions Scroll View", "Instructions Content", bg, 10f, 16f);
             scroll.vertical = false;
+            scroll.content.pivot = new Vector2(0f, 0.5f);   // the code places the cards from the content's left edge
             string[] cards = { "Welcome", "Swipe", "Find", "Dictionary", "Easy" };
             string[] texts = {
                 "Welcome to the soup kitchen!",
@@ -343,22 +377,24 @@ namespace Telvanex.Host
                 Img("Instructions " + cards[i] + " Image", card, 0, -3f, 4f, 4f);
             }
             Instructions instructions = root.AddComponent<Instructions>();
-            Btn("Instructions Close Button", root, instructions.Close, "Close", 4.5f, 9f);
+            Btn("Instructions Close Button", bg, instructions.Close, "Close", 4.5f, 9f);
+            Hundredths(bg.transform);
         }
 
         static void BuildDictionary(GameObject main)
         {
             GameObject root = Go("Dictionary", main);
-            Img("Dictionary BG Image", root, 0, 0, 11f, 20f);
-            Img("Dictionary Frame", root, 0, 0, 10.5f, 19.5f);
-            Txt("Dictionary Word", root, "", 0, 8f);
-            Txt("Dictionary From", root, "", 0, 7f);
-            ScrollView("Dictionary Definition Scroll", "Dictionary Content", root, 10f, 12.8f);
-            Txt("Dictionary Powered By", root, "", 0, -8.5f);
-            Txt("Dictionary Merriam-Webster", root, "", 0, -9f);
-            Txt("Dictionary Missing Definition", root, "Sorry, this word is not in the dictionary.", 0, 0);
+            GameObject bg = Img("Dictionary BG Image", root, 0, 0, 11f, 20f).gameObject;
+            Img("Dictionary Frame", bg, 0, 0, 10.5f, 19.5f);
+            Txt("Dictionary Word", bg, "", 0, 8f);
+            Txt("Dictionary From", bg, "", 0, 7f);
+            ScrollView("Dictionary Definition Scroll", "Dictionary Content", bg, 10f, 12.8f);
+            Txt("Dictionary Powered By", bg, "", 0, -8.5f);
+            Txt("Dictionary Merriam-Webster", bg, "", 0, -9f);
+            Txt("Dictionary Missing Definition", bg, "Sorry, this word is not in the dictionary.", 0, 0);
             DictionaryView view = root.AddComponent<DictionaryView>();
-            Btn("Dictionary Close Button", root, view.Close, "Close", 4.5f, 9f);
+            Btn("Dictionary Close Button", bg, view.Close, "Close", 4.5f, 9f);
+            Hundredths(bg.transform);
         }
 
         static GameObject Panel(GameObject main, string name, string overlay)
@@ -469,6 +505,7 @@ namespace Telvanex.Host
                 Button star = Btn("Star " + i, reviewBoard, () => reviewPopup.StarPressed(rating), null, -4f + 2f * (i - 1), 0);
                 Pulse(star.gameObject, "STAR_" + i + "_IN");
             }
+            Hundredths(reviewBoard.transform);
         }
 
         static void BuildJpMessage(GameObject main)
@@ -637,6 +674,7 @@ namespace Telvanex.Host
             Txt("Pack Experience", packCell, "", -1f, -0.7f, 6f);
             Img("Pack Action Icon", packCell, 4.5f, 0);
             Img("Pack Horizontal Divider", packCell, 0, -1f, 10f, 0.1f);
+            Grow((RectTransform)packCell.transform);
             packCell.AddComponent<PackCell>();
             Asset("Prefabs/Pack Cell", packCell);
 
@@ -651,6 +689,7 @@ namespace Telvanex.Host
             Txt("Level Solved", levelCell, "", 2.5f, 0, 3f);
             Img("Level Action Icon", levelCell, 4.5f, 0);
             Img("Level Horizontal Divider", levelCell, 0, -0.75f, 10f, 0.1f);
+            Grow((RectTransform)levelCell.transform);
             levelCell.AddComponent<LevelCell>();
             Asset("Prefabs/Level Cell", levelCell);
 

@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using NR_Busy;
 using Telvanex.A7;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Telvanex.Host
@@ -20,6 +21,7 @@ namespace Telvanex.Host
 
         readonly TextWriter _out;
         bool _quit;
+        int _heard;
 
         public Shell(TextWriter output)
         {
@@ -31,6 +33,7 @@ namespace Telvanex.Host
         public void Start(string scene, string prefsFile)
         {
             HostLoop.Reset();
+            _heard = 0;
             PlayerPrefs.filePath = prefsFile;
             Screen.width = 1080;
             Screen.height = 1920;
@@ -78,6 +81,7 @@ namespace Telvanex.Host
                     break;
                 case "wait":
                     HostLoop.Run(Number(arg));
+                    Heard();
                     return;
                 case "deeplink":
                     GameObject.Find("UnityDeeplinks").GetComponent<UnityDeeplinks>().onDeeplink(arg);
@@ -97,6 +101,42 @@ namespace Telvanex.Host
                     return;
             }
             HostLoop.Run(Settle);
+            Heard();
+        }
+
+        /// <summary>Prints each sound played since the last command, as a player hears it.</summary>
+        void Heard()
+        {
+            for (; _heard < AudioSource.played.Count; _heard++)
+            {
+                AudioSource.Played sound = AudioSource.played[_heard];
+                if (sound.volume > 0) _out.WriteLine("[sound] " + sound.clip + (sound.loop ? " (loop)" : ""));
+            }
+        }
+
+        /// <summary>A finger that carries a scroll view's content from the first text's place through the others' and lifts.</summary>
+        static void Swipe(ScrollRect scroll, List<Vector2> points)
+        {
+            PointerEventData e = new PointerEventData(EventSystem.current) { position = points[0], pressPosition = points[0] };
+            scroll.OnBeginDrag(e);
+            foreach (Vector2 p in points.Skip(1))
+            {
+                e.delta = p - e.position;
+                e.position = p;
+                scroll.OnDrag(e);
+                HostLoop.Frame();
+            }
+            scroll.OnEndDrag(e);
+        }
+
+        /// <summary>A text in a scroll view shows only while its centre is inside the view.</summary>
+        static bool InView(Text text)
+        {
+            ScrollRect scroll = text.GetComponentInParent<ScrollRect>();
+            if (scroll == null) return true;
+            RectTransform view = (RectTransform)scroll.transform;
+            Vector3 p = view.InverseTransformPoint(text.transform.position);
+            return view.rect.Contains(new Vector2(p.x, p.y));
         }
 
         static float Number(string s)
@@ -148,10 +188,20 @@ namespace Telvanex.Host
                 Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
                 points.Add(new Vector2(screen.x, screen.y));
             }
+            ScrollRect scroll = rootObject.GetComponent<ScrollRect>();
+            if (scroll != null)
+            {
+                Swipe(scroll, points);
+                return;
+            }
             for (int i = 0; i < points.Count; i++)
             {
                 Touch(points[i], i == 0 ? TouchPhase.Began : TouchPhase.Moved);
             }
+            // What the finger has drawn before it lifts: the rim reads left to right, the line runs through the letters.
+            Noodle line = HostLoop.Objects.Select(o => o.GetComponent<Noodle>()).FirstOrDefault(n => n != null);
+            _out.WriteLine("rim: " + string.Join(" ", rootObject.GetComponentsInChildren<RimLetter>().OrderBy(r => r.transform.localPosition.x).Select(r => r.GetComponent<Text>().text)));
+            _out.WriteLine("line: " + (line == null ? 0 : line.points.Count) + " points");
             Touch(points[points.Count - 1], TouchPhase.Ended);
         }
 
@@ -178,10 +228,14 @@ namespace Telvanex.Host
                 {
                     _out.WriteLine("Superlative: " + board.sprite.name);
                 }
+                foreach (Toggle toggle in root.GetComponentsInChildren<Toggle>())
+                {
+                    _out.WriteLine(toggle.name + ": " + (toggle.isOn ? "on" : "off"));
+                }
                 foreach (Text text in root.GetComponentsInChildren<Text>())
                 {
                     Vector3 scale = text.transform.lossyScale;
-                    if (text.color.a > 0.001f && scale.x != 0 && scale.y != 0 && !string.IsNullOrEmpty(text.text))
+                    if (text.color.a > 0.001f && scale.x != 0 && scale.y != 0 && !string.IsNullOrEmpty(text.text) && InView(text))
                     {
                         _out.WriteLine(text.name + ": " + Flat(text.text));
                     }

@@ -5,26 +5,10 @@ namespace Telvanex.Tests
     /// <summary>Jobs a player reaches after the tutorial, each through the host's scene.</summary>
     public class JobTests
     {
-        static Play AfterTutorial()
-        {
-            Play play = new Play().Start();
-            play.Run(StartTests.Tutorial);
-            return play;
-        }
-
-        /// <summary>Moves the saved progress to that many levels, as a progress coupon does, and starts again there.</summary>
-        static Play At(int levels)
-        {
-            Play play = AfterTutorial();
-            Telvanex.A7.Main.MainInstance().CandyCreditRedeemedValue(levels, "a7android-progress");
-            play.Run("answer yes");
-            return play.Start();
-        }
-
         [Fact]
         public void StoreShowsPricesAndAnUnpaidPurchaseGrantsNothing()
         {
-            using Play play = AfterTutorial();
+            using Play play = Play.AfterTutorial();
             string store = play.Run("click \"Store Button\"", "show \"Store Panel\"");
             Assert.Contains("Store Product 1 Button Text: $0.99", store);
             Assert.Contains("Store Product 5 Button Text: $19.99", store);
@@ -36,7 +20,7 @@ namespace Telvanex.Tests
         [Fact]
         public void FreeHintButtonPlaysAVideoThatAddsAHint()
         {
-            using Play play = At(11);
+            using Play play = Play.At(11);
             Assert.Contains("Free Hint Button Text: Free Hint", play.Run("wait 4", "show"));
             string after = play.Run("click \"Free Hint Button\"", "show");
             Assert.Contains("[ad] rewarded video shown", after);
@@ -46,7 +30,7 @@ namespace Telvanex.Tests
         [Fact]
         public void DictionaryLooksUpKnownUnknownAndEmptyWords()
         {
-            using Play play = AfterTutorial();
+            using Play play = Play.AfterTutorial();
             string found = play.Run("click \"Menu Button\"", "click \"Menu Dictionary Button\"", "type \"Dictionary Lookup Input\" cat", "click \"Dictionary Lookup Button\"", "show");
             Assert.Contains("scene: Dictionary", found);
             Assert.Contains("Dictionary Word: cat", found);
@@ -62,7 +46,7 @@ namespace Telvanex.Tests
         [Fact]
         public void PauseSchedulesNotificationsAndResumeCancelsThem()
         {
-            using Play play = AfterTutorial();
+            using Play play = Play.AfterTutorial();
             string paused = play.Run("pause");
             Assert.Contains("[notification] scheduled #1", paused);
             Assert.Contains("Open now to claim 2 free hints!", paused);
@@ -74,7 +58,7 @@ namespace Telvanex.Tests
         [Fact]
         public void CouponLinkWithoutCodeOrServerSaysNetworkError()
         {
-            using Play play = AfterTutorial();
+            using Play play = Play.AfterTutorial();
             Assert.Contains("dialog: Error: There was an error with the network", play.Run("deeplink a7android-hints://nothing", "show"));
             play.Run("answer yes");
             System.Environment.SetEnvironmentVariable("A7_URL_MAP", "https://coupon-credit.example/=http://127.0.0.1:9/");
@@ -91,7 +75,7 @@ namespace Telvanex.Tests
         [Fact]
         public void SavedLevelIsRestoredOnTheNextStart()
         {
-            using Play play = AfterTutorial();
+            using Play play = Play.AfterTutorial();
             play.Run("drag \"Noodle Canvas\" T O", "wait 2");
             Assert.Contains("Letter: T", play.Start().Run("show"));
         }

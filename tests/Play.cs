@@ -14,6 +14,23 @@ namespace Telvanex.Tests
         readonly StringWriter _out = new StringWriter();
         Shell _shell;
 
+        /// <summary>A new player who has played the tutorial.</summary>
+        public static Play AfterTutorial()
+        {
+            Play play = new Play().Start();
+            play.Run(StartTests.Tutorial);
+            return play;
+        }
+
+        /// <summary>Moves the saved progress to that many levels, as a progress coupon does, and starts again there.</summary>
+        public static Play At(int levels)
+        {
+            Play play = AfterTutorial();
+            Telvanex.A7.Main.MainInstance().CandyCreditRedeemedValue(levels, "a7android-progress");
+            play.Run("answer yes");
+            return play.Start();
+        }
+
         /// <summary>Starts the game (again) on this play's saved prefs.</summary>
         public Play Start(string scene = "game")
         {

@@ -35,8 +35,7 @@ namespace Telvanex.Tests
         [Fact]
         public void TutorialLevelsLeadToTheFourthLevelWithPoints()
         {
-            using Play play = new Play().Start();
-            play.Run(Tutorial);
+            using Play play = Play.AfterTutorial();
             string screen = play.Run("show");
             Assert.Contains("Game Level Title: American Café #4", screen);
             Assert.Contains("popup: -", screen);
@@ -51,8 +50,7 @@ namespace Telvanex.Tests
         [Fact]
         public void LevelListReplaysASolvedLevelWithoutPointsAndRefusesLockedOnes()
         {
-            using Play play = new Play().Start();
-            play.Run(Tutorial);
+            using Play play = Play.AfterTutorial();
             play.Run("key escape", "wait 1", "click \"Home Play Button\"", "click \"Italian Café\"");
             Assert.Contains("scene: Pack Select", play.Run("show"));
             play.Run("click \"American Café\"", "click \"Level 5\"");
@@ -68,8 +66,7 @@ namespace Telvanex.Tests
         [Fact]
         public void BackOnHomeAsksToQuitAndYesQuits()
         {
-            using Play play = new Play().Start();
-            play.Run(Tutorial);
+            using Play play = Play.AfterTutorial();
             play.Run("key escape", "wait 1", "key escape");
             Assert.Contains("dialog: Quit?: Are you sure you want to quit the game?", play.Run("show"));
             play.Run("answer no", "key escape", "answer yes");

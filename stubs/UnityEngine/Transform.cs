@@ -106,12 +106,16 @@ namespace UnityEngine
         public void SetAsLastSibling() { if (parentRaw != null) { parentRaw.children.Remove(this); parentRaw.children.Add(this); } }
     }
 
-    /// <summary>A UI transform: sizeDelta gives the rect, centred on the pivot; anchoredPosition is the local x/y.</summary>
+    /// <summary>A UI transform: sizeDelta gives the rect, placed on the pivot (its centre unless the scene says
+    /// otherwise; children sit relative to it); anchoredPosition is the local x/y.</summary>
     public sealed class RectTransform : Transform
     {
         [SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
+        [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Rect rect => new Rect(-m_SizeDelta.x / 2, -m_SizeDelta.y / 2, m_SizeDelta.x, m_SizeDelta.y);
+        /// <summary>(0, 0) bottom left, (0.5, 0.5) centre, (0, 1) top left.</summary>
+        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
+        public Rect rect => new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y);
         public Vector2 anchoredPosition
         {
             get => new Vector2(localPosition.x, localPosition.y);

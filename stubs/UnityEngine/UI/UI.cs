@@ -204,9 +204,10 @@ namespace UnityEngine.UI
             Vector2 a = Space.InverseTransformPoint(view.TransformPoint(new Vector3(r.xMin, r.yMin, 0)));
             Vector2 b = Space.InverseTransformPoint(view.TransformPoint(new Vector3(r.xMax, r.yMax, 0)));
             vMin = new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y)); vMax = new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
-            var half = new Vector2(content.sizeDelta.x * Math.Abs(content.localScale.x) / 2, content.sizeDelta.y * Math.Abs(content.localScale.y) / 2);
+            Rect c = content.rect;
+            float sx = Math.Abs(content.localScale.x), sy = Math.Abs(content.localScale.y);
             Vector2 p = content.localPosition;
-            cMin = p - half; cMax = p + half;
+            cMin = p + new Vector2(c.xMin * sx, c.yMin * sy); cMax = p + new Vector2(c.xMax * sx, c.yMax * sy);
         }
 
         float Normalized(int axis)
