@@ -480,7 +480,8 @@ namespace Telvanex.Host
             Fade(thanks.gameObject, "DAILY_GIFT_HIDE_THANKS", 0f).onComplete.AddListener(giftPopup.GiftOpen);
             Txt("Daily Gift Gift Text", gift, "Here's a gift for you", 0, 4f);
             Text hintsText = Txt("Daily Gift Hints Text", gift, "", 0, 5f);
-            Fade(hintsText.gameObject, "DAILY_GIFT_SHOW_REWARD", 1f);
+            // The claim holds the interaction block until the reward has shown; then "Play Now!" may close.
+            Fade(hintsText.gameObject, "DAILY_GIFT_SHOW_REWARD", 1f).onComplete.AddListener(() => Main.MainInstance().UnblockInteraction());
             Txt("Daily Gift Time Left Text", gift, "", 0, 4f);
             Txt("Daily Gift Collect Text", gift, "to collect your next gift!", 0, 3f);
             GameObject closed = Spr("JP Daily Gift Closed", gift, 0, -1f, 3f, 3f).gameObject;

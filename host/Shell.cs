@@ -200,8 +200,11 @@ namespace Telvanex.Host
             }
             // What the finger has drawn before it lifts: the rim reads left to right, the line runs through the letters.
             Noodle line = HostLoop.Objects.Select(o => o.GetComponent<Noodle>()).FirstOrDefault(n => n != null);
-            _out.WriteLine("rim: " + string.Join(" ", rootObject.GetComponentsInChildren<RimLetter>().OrderBy(r => r.transform.localPosition.x).Select(r => r.GetComponent<Text>().text)));
-            _out.WriteLine("line: " + (line == null ? 0 : line.points.Count) + " points");
+            if (line != null && line.points.Count > 0)
+            {
+                _out.WriteLine("rim: " + string.Join(" ", rootObject.GetComponentsInChildren<RimLetter>().OrderBy(r => r.transform.localPosition.x).Select(r => r.GetComponent<Text>().text)));
+                _out.WriteLine("line: " + line.points.Count + " points");
+            }
             Touch(points[points.Count - 1], TouchPhase.Ended);
         }
 

@@ -50,9 +50,52 @@ namespace Telvanex.Tests
             string paused = play.Run("pause");
             Assert.Contains("[notification] scheduled #1", paused);
             Assert.Contains("Open now to claim 2 free hints!", paused);
-            string resumed = play.Run("resume");
+            // The deep notification's day comes: the player returns after it.
+            CryptoPlayerPrefs.SetString("deepNotificationDate", System.DateTime.UtcNow.AddMinutes(-1).ToString());
+            string resumed = play.Run("resume", "show");
             Assert.Contains("[notification] cancelled #1", resumed);
             Assert.Contains("[notification] cancelled #2", resumed);
+            Assert.Contains("Current Hint Count: +5", resumed);
+        }
+
+        [Fact]
+        public void TappingASolvedWordShowsItsDefinitionOrTheNotFoundPage()
+        {
+            using Play play = Play.AfterTutorial();
+            string found = play.Run("drag \"Noodle Canvas\" T O", "wait 2", "tap \"Answer Canvas\" T", "show");
+            Assert.Contains("scene: Dictionary", found);
+            Assert.Contains("Dictionary Definition(Clone): In the direction of; toward.", found);
+            using Play later = Play.At(6);
+            string missing = later.Run("wait 4", "drag \"Noodle Canvas\" E O N", "wait 2", "tap \"Answer Canvas\" E", "show");
+            Assert.Contains("Dictionary Word: eon", missing);
+            Assert.Contains("Dictionary Missing Definition", missing);
+        }
+
+        [Fact]
+        public void ReviewPromptAnswersByStars()
+        {
+            using Play play = Play.AfterTutorial();
+            // A day after the review was scheduled, the next level start asks for it.
+            CryptoPlayerPrefs.SetString("reviewRopeTimeThreshold", System.DateTime.UtcNow.AddHours(-1).ToString());
+            CryptoPlayerPrefs.Save();
+            Assert.Contains("popup: JP Review", play.Start().Run("show"));
+            Assert.Contains("dialog: Thank you: Thanks! We think you're awesome too!", play.Run("click \"Star 5\"", "show"));
+            Assert.Contains("[url] market://details?id=com.telvanex.apollo7", play.Run("answer yes"));
+            Assert.Contains("popup: -", play.Start().Run("show"));
+        }
+
+        [Fact]
+        public void DailyGiftPopupGivesItsReward()
+        {
+            using Play play = Play.AfterTutorial();
+            // The game grants no login rewards for now (Main.IsUserEligibleForLoginReward); this is the popup Main would show with one.
+            Telvanex.A7.DailyGiftPanelPopup.instance.reward = new Telvanex.A7.LoginReward(4, 2, System.DateTime.UtcNow.AddHours(5));
+            Telvanex.A7.DailyGiftPanelPopup.instance.Show();
+            string opened = play.Run("click \"Open Gift Button\"", "wait 3", "show");
+            Assert.Contains("Daily Gift Hints Text: You got 1 hint today! / Come back in", opened);
+            Assert.Contains("Daily Gift Time Left Text: 5 hours", opened);
+            Assert.Contains("Current Hint Count: +4", opened);
+            Assert.Contains("popup: -", play.Run("click \"Open Gift Button\"", "show"));
         }
 
         [Fact]
