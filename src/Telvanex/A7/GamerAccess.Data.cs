@@ -28,7 +28,14 @@ namespace Telvanex.A7
         /// from pack 4 on every word has at least three letters. The last two packs are the voodoo
         /// and the final packs.
         /// </summary>
-        public readonly string alphaOne = @"1,1,WIN,0,IN,WIN
+        public readonly string alphaOne = levels;
+
+        /// <summary>
+        /// Levels for GB, CA and AU: the US levels with British spellings (ODOUR for ODOR).
+        /// </summary>
+        public readonly string alphaTwo = levels.Replace(",ODOR", ",ODOUR");
+
+        const string levels = @"1,1,WIN,0,IN,WIN
 1,2,PUC,0,UP,CUP
 1,3,TAC,0,AT,CAT,ACT
 1,4,PTO,0,TO,OPT,POT,TOP
@@ -47,35 +54,6 @@ namespace Telvanex.A7
 3,7,NUEM,0,ME,EMU,MEN,MENU
 4,1,ETSNO,0,ONE,SET,TEN,TOE,NEST,NOSE,NOTE,TONE,NOTES,ONSET,STONE,TONES
 4,2,UDORO,0,DUO,OUR,ROD,DOOR,DOUR,ODOR
-4,3,DBARE,0,ARE,BAD,BED,EAR,RED,BARE,BEAD,BEAR,DARE,DEAR,READ,BEARD,BREAD
-5,1,SRUCE,0,CUE,RUE,SUE,USE,CURE,RUSE,SURE,USER,CURSE
-5,2,TOSHG,0,GOT,HOG,HOT,GOSH,HOST,SHOT,GHOST
-6,1,NIART,0,AIR,ANT,ART,RAT,TAN,TIN,RAIN,RANT,TRAIN
-6,2,SEMOH,0,HEM,HOE,HOME,HOSE,MESH,SHOE,SOME,HOMES
-";
-
-        /// <summary>
-        /// Levels for GB, CA and AU: the US levels with British spellings (ODOUR for ODOR).
-        /// </summary>
-        public readonly string alphaTwo = @"1,1,WIN,0,IN,WIN
-1,2,PUC,0,UP,CUP
-1,3,TAC,0,AT,CAT,ACT
-1,4,PTO,0,TO,OPT,POT,TOP
-1,5,REA,0,ARE,EAR,ERA
-1,6,NEO,0,NO,ON,EON,ONE
-1,7,GDO,0,DO,GO,DOG,GOD
-2,1,TSPO,0,TO,POT,TOP,POST,POTS,SPOT,STOP,TOPS
-2,2,EFAC,CAFE,ACE,CAFE,FACE
-2,3,NIRA,0,AN,IN,AIR,RAN,RAIN
-3,1,TEHA,0,AT,EAT,HAT,TEA,THE,HATE,HEAT
-3,2,MELI,0,ME,ELM,LIE,LIME,MILE
-3,3,LDGO,0,DO,GO,DOG,GOD,LOG,OLD,GOLD
-3,4,MRWA,0,AM,ARM,RAM,RAW,WAR,WARM
-3,5,NBEA,0,AN,BE,BAN,NAB,BANE,BEAN
-3,6,SHIF,0,HI,IF,IS,HIS,FISH
-3,7,NUEM,0,ME,EMU,MEN,MENU
-4,1,ETSNO,0,ONE,SET,TEN,TOE,NEST,NOSE,NOTE,TONE,NOTES,ONSET,STONE,TONES
-4,2,UDORO,0,DUO,OUR,ROD,DOOR,DOUR,ODOUR
 4,3,DBARE,0,ARE,BAD,BED,EAR,RED,BARE,BEAD,BEAR,DARE,DEAR,READ,BEARD,BREAD
 5,1,SRUCE,0,CUE,RUE,SUE,USE,CURE,RUSE,SURE,USER,CURSE
 5,2,TOSHG,0,GOT,HOG,HOT,GOSH,HOST,SHOT,GHOST
