@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Telvanex.Tests
@@ -119,8 +120,15 @@ namespace Telvanex.Tests
         public void SavedLevelIsRestoredOnTheNextStart()
         {
             using Play play = Play.AfterTutorial();
-            play.Run("drag \"Noodle Canvas\" T O", "wait 2");
-            Assert.Contains("Letter: T", play.Start().Run("show"));
+            play.Run("drag \"Noodle Canvas\" O P T", "click \"Stir Button\"", "wait 2", "click \"Hint Button\"", "wait 2");
+            string restored = play.Start().Run("show");
+            Assert.Contains("Letter: P", restored);
+            Assert.Contains("Letter: T", restored);
+            Assert.Contains("Current Hint Count: +2", restored);
+            // A stir of three letters moves every one, and the bowl comes back in the stirred order.
+            string bowl = string.Join(" ", System.Text.RegularExpressions.Regex.Matches(restored, "SoupNoodle\\(Clone\\): (\\w)").Select(m => m.Groups[1].Value));
+            Assert.NotEqual("P T O", bowl);
+            Assert.Equal(3, bowl.Split(' ').Length);
         }
     }
 }
