@@ -320,7 +320,6 @@ namespace Telvanex.Host
         {
             GameObject root = Go("Pack Select", main);
             RectTransform board = (RectTransform)Img("Pack Blackboard", root, 0, -1f, 11f, 17f).transform;
-            board.localScale = Vector3.one;
             Btn("Pack Logo Button", root, () => Main.MainInstance().LogoButton(), "Cafés", 0, 8.5f);
             List("Pack Scroll View", "Pack Scroll Content", board.gameObject);
             Hundredths(board);

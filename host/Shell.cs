@@ -199,7 +199,7 @@ namespace Telvanex.Host
                 Touch(points[i], i == 0 ? TouchPhase.Began : TouchPhase.Moved);
             }
             // What the finger has drawn before it lifts: the rim reads left to right, the line runs through the letters.
-            Noodle line = HostLoop.Objects.Select(o => o.GetComponent<Noodle>()).FirstOrDefault(n => n != null);
+            Noodle line = GameObject.Find("Noodle")?.GetComponent<Noodle>();
             if (line != null && line.points.Count > 0)
             {
                 _out.WriteLine("rim: " + string.Join(" ", rootObject.GetComponentsInChildren<RimLetter>().OrderBy(r => r.transform.localPosition.x).Select(r => r.GetComponent<Text>().text)));

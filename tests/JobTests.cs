@@ -75,11 +75,8 @@ namespace Telvanex.Tests
         [Fact]
         public void ReviewPromptAnswersByStars()
         {
-            using Play play = Play.AfterTutorial();
-            // A day after the review was scheduled, the next level start asks for it.
-            CryptoPlayerPrefs.SetString("reviewRopeTimeThreshold", System.DateTime.UtcNow.AddHours(-1).ToString());
-            CryptoPlayerPrefs.Save();
-            Assert.Contains("popup: JP Review", play.Start().Run("show"));
+            using Play play = Play.ReviewDue();
+            Assert.Contains("popup: JP Review", play.Run("show"));
             Assert.Contains("dialog: Thank you: Thanks! We think you're awesome too!", play.Run("click \"Star 5\"", "show"));
             Assert.Contains("[url] market://details?id=com.telvanex.apollo7", play.Run("answer yes"));
             Assert.Contains("popup: -", play.Start().Run("show"));

@@ -31,6 +31,15 @@ namespace Telvanex.Tests
             return play.Start();
         }
 
+        /// <summary>After the tutorial, a day after the review was scheduled: the next level start asks for it.</summary>
+        public static Play ReviewDue()
+        {
+            Play play = AfterTutorial();
+            CryptoPlayerPrefs.SetString("reviewRopeTimeThreshold", DateTime.UtcNow.AddHours(-1).ToString());
+            CryptoPlayerPrefs.Save();
+            return play.Start();
+        }
+
         /// <summary>Starts the game (again) on this play's saved prefs.</summary>
         public Play Start(string scene = "game")
         {

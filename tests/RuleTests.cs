@@ -38,15 +38,11 @@ namespace Telvanex.Tests
         [Fact]
         public void ReviewLowStarsOfferMailAndADeclinedRatingWaitsADay()
         {
-            using Play low = Play.AfterTutorial();
-            CryptoPlayerPrefs.SetString("reviewRopeTimeThreshold", System.DateTime.UtcNow.AddHours(-1).ToString());
-            CryptoPlayerPrefs.Save();
-            Assert.Contains("dialog: Thank you: Thanks for your feedback.", low.Start().Run("click \"Star 2\"", "show"));
+            using Play low = Play.ReviewDue();
+            Assert.Contains("dialog: Thank you: Thanks for your feedback.", low.Run("click \"Star 2\"", "show"));
             Assert.Contains("[url] mailto:support@wordgame.example?subject=Feedback%20for%20Letter%20Soup", low.Run("answer yes"));
-            using Play declined = Play.AfterTutorial();
-            CryptoPlayerPrefs.SetString("reviewRopeTimeThreshold", System.DateTime.UtcNow.AddHours(-1).ToString());
-            CryptoPlayerPrefs.Save();
-            declined.Start().Run("click \"Star 4\"", "answer no");
+            using Play declined = Play.ReviewDue();
+            declined.Run("click \"Star 4\"", "answer no");
             Assert.Contains("popup: -", declined.Start().Run("show"));
         }
 

@@ -20,7 +20,7 @@ internal static class Later {
 	// callbacks queued while draining wait for the next frame
 	static void Drain() {
 		List<KeyValuePair<float, Action>> due = queue.FindAll(c => c.Key <= Time.time);
-		queue.RemoveAll(due.Contains);
+		queue.RemoveAll(c => c.Key <= Time.time);
 		foreach (KeyValuePair<float, Action> callback in due) callback.Value();
 	}
 }
