@@ -287,6 +287,7 @@ namespace Telvanex.Host
             freeHintOut.onComplete.AddListener(g.FreeHintPlayRewardedVideo);
             handIn.onComplete.AddListener(g.NextLevel);
             soupIn.onComplete.AddListener(() => Main.MainInstance().ShowInterstitial());
+            soupIn.onComplete.AddListener(g.PendingPlusOne);
             return g;
         }
 

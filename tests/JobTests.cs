@@ -25,7 +25,7 @@ namespace Telvanex.Tests
             Assert.Contains("Free Hint Button Text: Free Hint", play.Run("wait 4", "show"));
             string after = play.Run("click \"Free Hint Button\"", "show");
             Assert.Contains("[ad] rewarded video shown", after);
-            Assert.Contains("Current Hint Count: +4", after);
+            Assert.Contains("Current Hint Count: +10", after);
         }
 
         [Fact]

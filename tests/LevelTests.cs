@@ -38,7 +38,7 @@ namespace Telvanex.Tests
             play.Run("wait 2", "click \"JP Message\"", "wait 2");
             string found = play.Run("drag \"Noodle Canvas\" C A F E", "show");
             Assert.Contains("[sound] a7_sndKeyword", found);
-            Assert.Contains("Current Hint Count: +4", found);
+            Assert.Contains("Current Hint Count: +7", found);
         }
 
         [Fact]
@@ -51,7 +51,9 @@ namespace Telvanex.Tests
             string intro = play.Run("click \"PackComplete Continue Button\"", "show");
             Assert.Contains("Language Welcome: Benvenuto", intro);
             Assert.Contains("Intro Cafe Title: Italian Café", intro);
-            Assert.Contains("Game Level Title: Italian Café #1", play.Run("click \"PackIntro Continue Button\"", "show"));
+            string next = play.Run("click \"PackIntro Continue Button\"", "wait 3", "show");
+            Assert.Contains("Game Level Title: Italian Café #1", next);
+            Assert.Contains("Current Hint Count: +6", next);
         }
 
         [Fact]
