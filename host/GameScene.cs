@@ -111,6 +111,15 @@ namespace Telvanex.Host
             return Tw(go, id, DOTweenAnimationType.Scale, go.transform.localScale);
         }
 
+        /// <summary>
+        /// Main's layout sets a side button's x just past the board's edge, which is the screen's; its
+        /// art reaches inward from there (pivot 0 on the left, 1 on the right).
+        /// </summary>
+        static void Inward(GameObject button, float pivotX)
+        {
+            ((RectTransform)button.transform).pivot = new Vector2(pivotX, 0.5f);
+        }
+
         static AudioClip Clip(string name)
         {
             return AudioClip.Create(name);
@@ -168,10 +177,13 @@ namespace Telvanex.Host
             BuildPopups(main, game);
             BuildJpMessage(main);
 
-            GameObject backButton = Btn("Back Button", main, null, null, -4.5f, 8.5f).gameObject;
+            // The Back Button waits above the screen (the game starts in a level); it comes in to the
+            // menu button's place, where Main's layout puts it, in Pack Select and Level Select only.
+            GameObject backButton = Btn("Back Button", main, null, null, -6f, 12f).gameObject;
             backButton.AddComponent<AudioSource>().clip = Clip("a7_sndBack");
-            Pulse(backButton, "Back_OUT");
-            Pulse(backButton, "Back_IN");
+            Inward(backButton, 0f);
+            Tw(backButton, "Back_OUT", DOTweenAnimationType.LocalMove, new Vector3(-6f, 12f, 0));
+            Tw(backButton, "Back_IN", DOTweenAnimationType.LocalMove, new Vector3(-6f, 8.5f, 0));
 
             Main m = main.AddComponent<Main>();
             m.mainCamera = mainCamera;
@@ -223,6 +235,7 @@ namespace Telvanex.Host
             hintCanvas.AddComponent<Canvas>();
             GameObject hint = Btn("Hint Button", hintCanvas, null).gameObject;
             Txt("Current Hint Count", hint, "", 0.5f, 0.5f, 1, 1);
+            Inward(hint, 0f);
             Pulse(hint, "Hint_OUT");
             Pulse(hint, "HINT_BUTTON_BLINK");
             OnBoardTarget(hintCanvas, "OnBoard_Hint");
@@ -230,16 +243,20 @@ namespace Telvanex.Host
             GameObject stirCanvas = Go("Stir Button Canvas", hud, 4.5f, 0, 2, 2);
             stirCanvas.AddComponent<Canvas>();
             GameObject stir = Btn("Stir Button", stirCanvas, null).gameObject;
+            Inward(stir, 1f);
             Pulse(stir, "Stir_OUT");
             Pulse(stir, "STIR_BUTTON_BLINK");
             OnBoardTarget(stirCanvas, "OnBoard_Stir");
 
             GameObject freeHint = Btn("Free Hint Button", hud, null, "Free Hint", -4.5f, 2f).gameObject;
+            Inward(freeHint, 0f);
             Pulse(freeHint, "Free_Hint_IN");
             DOTweenAnimation freeHintOut = Tw(freeHint, "Free_Hint_OUT", DOTweenAnimationType.Scale, Vector3.one);
             GameObject menuButton = Btn("Menu Button", root, () => MenuPanelPopup.instance.Show(), null, -4.5f, 8.5f).gameObject;
+            Inward(menuButton, 0f);
             Pulse(menuButton, "Menu_OUT");
             GameObject storeButton = Btn("Store Button", root, () => StorePanelPopup.instance.Show(), null, 4.5f, 8.5f).gameObject;
+            Inward(storeButton, 1f);
             Pulse(storeButton, "Store_OUT");
             GameObject dev = Btn("Dev Advance Button", hud, null, null, 0, 1.5f).gameObject;
 

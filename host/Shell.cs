@@ -48,11 +48,16 @@ namespace Telvanex.Host
             if (a.Count == 0 || a[0].StartsWith("#") || Quit) return;
             _out.WriteLine("> " + line.Trim());
             string arg = a.Count > 1 ? a[1] : null;
+            if (AndroidPopUpBase.Open.Count > 0 && new[] { "click", "drag", "tap", "touch" }.Contains(a[0]))
+            {
+                _out.WriteLine("a dialog is open");
+                return;
+            }
             switch (a[0])
             {
                 case "click":
                     Button button = Active(arg) == null ? Showing(arg) : Active(arg).GetComponent<Button>();
-                    if (button == null || !button.IsInteractable()) _out.WriteLine("cannot press " + arg);
+                    if (button == null || !button.IsInteractable() || !OnScreen(button)) _out.WriteLine("cannot press " + arg);
                     else button.OnPointerClick(null);
                     break;
                 case "drag":
@@ -137,6 +142,18 @@ namespace Telvanex.Host
             RectTransform view = (RectTransform)scroll.transform;
             Vector3 p = view.InverseTransformPoint(text.transform.position);
             return view.rect.Contains(new Vector2(p.x, p.y));
+        }
+
+        /// <summary>
+        /// Some of the button is on the screen, where a finger can reach it (the hint and stir buttons,
+        /// which Main's layout sets at the screen's edges, are half on it).
+        /// </summary>
+        static bool OnScreen(Button button)
+        {
+            RectTransform t = (RectTransform)button.transform;
+            Vector3 a = Camera.main.WorldToScreenPoint(t.TransformPoint(new Vector3(t.rect.xMin, t.rect.yMin, 0)));
+            Vector3 b = Camera.main.WorldToScreenPoint(t.TransformPoint(new Vector3(t.rect.xMax, t.rect.yMax, 0)));
+            return Math.Max(a.x, b.x) > 0 && Math.Min(a.x, b.x) < Screen.width && Math.Max(a.y, b.y) > 0 && Math.Min(a.y, b.y) < Screen.height;
         }
 
         static float Number(string s)

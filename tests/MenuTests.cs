@@ -71,8 +71,11 @@ namespace Telvanex.Tests
         public void BackButtonReturnsToThePreviousScreen()
         {
             using Play play = Play.AfterTutorial();
+            Assert.Contains("cannot press Back Button", play.Run("click \"Back Button\""));
+            play.Run("key escape", "click \"Home Play Button\"", "click \"American Café\"");
+            Assert.Contains("scene: Pack Select", play.Run("click \"Back Button\"", "show"));
             Assert.Contains("scene: Home", play.Run("click \"Back Button\"", "show"));
-            Assert.Contains("scene: Pack Select", play.Run("click \"Home Play Button\"", "click \"American Café\"", "click \"Back Button\"", "show"));
+            Assert.Contains("cannot press Back Button", play.Run("click \"Back Button\""));
         }
     }
 }

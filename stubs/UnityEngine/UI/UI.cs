@@ -208,6 +208,10 @@ namespace UnityEngine.UI
             float sx = Math.Abs(content.localScale.x), sy = Math.Abs(content.localScale.y);
             Vector2 p = content.localPosition;
             cMin = p + new Vector2(c.xMin * sx, c.yMin * sy); cMax = p + new Vector2(c.xMax * sx, c.yMax * sy);
+            // A content smaller than the view counts as the view's size, grown about its pivot.
+            Vector2 excess = (vMax - vMin) - (cMax - cMin);
+            if (excess.x > 0) { cMin.x -= excess.x * content.pivot.x; cMax.x += excess.x * (1 - content.pivot.x); }
+            if (excess.y > 0) { cMin.y -= excess.y * content.pivot.y; cMax.y += excess.y * (1 - content.pivot.y); }
         }
 
         float Normalized(int axis)
@@ -274,7 +278,6 @@ namespace UnityEngine.UI
         }
         static float Clamp(float cMin, float cMax, float vMin, float vMax)
         {
-            if (cMax - cMin <= vMax - vMin) return 0;
             if (cMin > vMin) return vMin - cMin;
             if (cMax < vMax) return vMax - cMax;
             return 0;
