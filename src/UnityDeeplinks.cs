@@ -23,13 +23,11 @@ public class UnityDeeplinks : MonoBehaviour {
 			var type = (string)null;
 
 			// Read product ID from query string
-			if (deeplink.StartsWith("a7android-hints")) {
-				// The substring length assumes "://" follows the scheme. A link that is only
-				// "a7android-hints" and shorter than this would throw.
+			if (deeplink.StartsWith("a7android-hints://")) {
 				product = deeplink.Substring("a7android-hints://".Length);
 				type = "a7android-hints";
 
-			} else if (deeplink.StartsWith("a7android-progress")) {
+			} else if (deeplink.StartsWith("a7android-progress://")) {
 				product = deeplink.Substring("a7android-progress://".Length);
 				type = "a7android-progress";
 			} 
@@ -55,7 +53,7 @@ public class UnityDeeplinks : MonoBehaviour {
 		var ccUrl = "https://coupon-credit.example/api/";
 		var requestUrl = ccUrl + magic;
 		CandyBase.DebugLog ("$$$$$$$$$$$$$$$$$ REQUEST URL: " + ccUrl);
-		WWW www = new WWW(requestUrl);
+		using WWW www = new WWW(requestUrl);
 		yield return www;
 
 		// Errors are reported in a fixed order. A transport failure is error 5, a missing result

@@ -36,10 +36,12 @@ namespace Telvanex.Tests
         public void TutorialLevelsLeadToTheFourthLevelWithPoints()
         {
             using Play play = Play.AfterTutorial();
+            Assert.Equal(0, UnityEngine.GameObject.Find("Soup Bowl").GetComponent<UnityEngine.SpriteRenderer>().sortingOrder);
             string screen = play.Run("show");
             Assert.Contains("Game Level Title: American Café #4", screen);
             Assert.Contains("popup: -", screen);
             play.Run("key escape", "wait 1");
+            Assert.Empty(UnityEngine.HostLoop.Errors);
             screen = play.Run("show");
             Assert.Contains("scene: Home", screen);
             Assert.Contains("Home Experience: 3", screen);
@@ -61,6 +63,20 @@ namespace Telvanex.Tests
             Assert.Contains("Superlative: a7_superlative", board);
             Assert.DoesNotContain("Experience Points", board);
             Assert.Contains("Game Level Title: American Café #3", play.Run("wait 6", "show"));
+        }
+
+        [Fact]
+        public void PlayerFromAnEarlierVersionAbroadStartsWhereTheyLeftOff()
+        {
+            using Play play = Play.AfterTutorial();
+            string key = (string)typeof(CryptoPlayerPrefs).GetMethod("Hash", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { "levelsCountry" });
+            UnityEngine.PlayerPrefs.DeleteKey(key);
+            UnityEngine.PlayerPrefs.Save();
+            string locale = System.Environment.GetEnvironmentVariable("LC_ALL");
+            System.Environment.SetEnvironmentVariable("LC_ALL", "en_GB.UTF-8");
+            try { play.Start(); }
+            finally { System.Environment.SetEnvironmentVariable("LC_ALL", locale); }
+            Assert.Contains("Game Level Title: American Café #4", play.Run("show"));
         }
 
         [Fact]

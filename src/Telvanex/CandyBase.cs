@@ -558,7 +558,7 @@ public class CandyBase : MonoBehaviour {
 			request.Method = "HEAD";
 			//Getting the Web Response.
 			request.Credentials = CredentialCache.DefaultNetworkCredentials;
-			HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+			using HttpWebResponse response = request.GetResponse() as HttpWebResponse;
 			//Returns TRUE if the Status code == 200 
 			if (response.StatusCode == HttpStatusCode.OK) {
 				return true;

@@ -96,9 +96,9 @@ namespace Telvanex
 		{
            CandyBase.DebugLog("SlideInStarted");
 
-           // previousSceneStack must not be empty here because Stack.Peek throws on an empty
-           // stack. A scene revealed from the stack removes itself and its direction.
-           if (CandyBase.instance.previousSceneStack.Peek() == this)
+           // A scene revealed from the stack removes itself and its direction. The stack may be
+           // empty, when Back has taken its last scene.
+           if (CandyBase.instance.previousSceneStack.Count > 0 && CandyBase.instance.previousSceneStack.Peek() == this)
            {
                 CandyBase.instance.previousSceneStack.Pop();
                 CandyBase.instance.previousRevealDirectionStack.Pop();
@@ -226,6 +226,7 @@ namespace Telvanex
                CandyBase.instance.currentScene.isShowing = true;
                CandyBase.UnblockInteraction();
                CandyBase.instance.ShowBanner();
+               _oldPreviousWasCover = false;
            }
 
            _coverSlideOutStarted = false;

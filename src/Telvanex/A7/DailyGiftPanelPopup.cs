@@ -132,7 +132,7 @@ namespace Telvanex.A7
 			_thanksTextObject.GetComponent<Text>().color = new Color(_thanksTextObject.GetComponent<Text>().color.r, _thanksTextObject.GetComponent<Text>().color.g, _thanksTextObject.GetComponent<Text>().color.b, 1);
 
 			_giftTextObject.SetActive(true);
-			_giftTextObject.GetComponent<Text>().color = new Color(_thanksTextObject.GetComponent<Text>().color.r, _thanksTextObject.GetComponent<Text>().color.g, _thanksTextObject.GetComponent<Text>().color.b, 1);
+			_giftTextObject.GetComponent<Text>().color = new Color(_giftTextObject.GetComponent<Text>().color.r, _giftTextObject.GetComponent<Text>().color.g, _giftTextObject.GetComponent<Text>().color.b, 1);
 
 			_giftShadow.SetActive(true);
 			_giftClosed.SetActive(true);

@@ -1544,7 +1544,7 @@ namespace Telvanex.A7
                 }
 
                 // if we haven't played the level before, print their anagram reward now
-                if (CryptoPlayerPrefs.GetString("gameCompletedBefore").Equals("false") && (currentLevel == CryptoPlayerPrefs.GetInt("currentLevel")))
+                if (CryptoPlayerPrefs.GetString("gameCompletedBefore").Equals("false") && (currentLevel == CryptoPlayerPrefs.GetInt("currentLevel")) && (LevelSelect.instance.currentPack == CryptoPlayerPrefs.GetInt("currentPack")))
                 {
                     LogFlurryEvent("Hints Rewarded - Keyword Solve");
                     AnimatePlusOne(Main.MainInstance().hintsRewardedForKeyword);

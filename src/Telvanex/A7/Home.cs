@@ -90,18 +90,6 @@ namespace Telvanex.A7
 			base.SlideIn(direction, isCover, slideDuration, delay);
 		}
 
-		/// <summary>
-		/// Home is the bottom of the stack, so Back may already have taken it off and left the
-		/// stack empty; there is nothing to remove then.
-		/// </summary>
-		public override void HandleSlideInStarted()
-		{
-			if (CandyBase.instance.previousSceneStack.Count > 0)
-			{
-				base.HandleSlideInStarted();
-			}
-		}
-
 		static void RestartBackButtonTween(string id, float delay)
 		{
 			foreach (DOTweenAnimation tween in GameObject.Find("Back Button").GetComponents<DOTweenAnimation>())

@@ -284,7 +284,6 @@ public class JpMessage : CandyPopup {
                         Game.instance.EnableLettersForOnBoarding();
                     };
                     nextAction = delegate() {
-                        onBoardStep = A7_ONBOARDING_STEPS.A7_ONBOARDING_STEP_6;
                         CryptoPlayerPrefs.SetInt("onBoardStep", 6);
                         CryptoPlayerPrefs.Save();
                         Close();
@@ -293,6 +292,7 @@ public class JpMessage : CandyPopup {
                         MoveObjectToLayerWithSortingLayer(GameObject.Find("Soup Bowl"), 0, "Default", -1000, 1);
                         GameObject.Find("Noodle").GetComponent<Noodle>().RenderFade();
                         MoveObjectToLayerWithSortingLayer(GameObject.Find("Answer Canvas"), 0, "Default", -1000, 1);
+                        onBoardStep = A7_ONBOARDING_STEPS.A7_ONBOARDING_STEP_6;
                     };
                     break;
                 case A7_ONBOARDING_STEPS.A7_ONBOARDING_STEP_6:
@@ -347,6 +347,7 @@ public class JpMessage : CandyPopup {
                     };
                     finalAction = delegate() {
                         MoveObjectToLayerWithSortingLayer(GameObject.Find("Soup Bowl"), 0, "Default", -1000, 1);
+                        GameObject.Find("Noodle").GetComponent<Noodle>().RenderFade();
                         MoveObjectToLayerWithSortingLayer(GameObject.Find("Answer Canvas"), 0, "Default", -1000, 1, false);
                         foreach (AnswerBox answerBox in Game.instance.AnswerBoxesForWord("AT")) {
                             MoveObjectToLayerWithSortingLayer(answerBox.gameObject, 0, "Default", -1000, 1, true, 1);

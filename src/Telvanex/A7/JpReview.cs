@@ -122,6 +122,7 @@ namespace Telvanex.A7
 				ColorBlock cb = _starButtons [i].colors;
 				cb.disabledColor = new Color (0.3922f, 0.3922f, 0.3922f, 1);
 				_starButtons [i].colors = cb;
+				_starButtons [i].interactable = true;
 
 				_starButtons [i].GetComponent<DOTweenAnimation> ().tween.Rewind (true);
 			}

@@ -1199,7 +1199,7 @@ namespace Telvanex.A7
 			int odds = 100;
 			if (CryptoPlayerPrefs.GetInt("currentPack") > 4) {
 
-				if (Main.MainInstance().hintCount >= 10 && Main.MainInstance().hintCount < 30) {
+				if (Main.MainInstance().hintCount >= 10 && Main.MainInstance().hintCount < 20) {
 					odds = 25;
 				} else if (Main.MainInstance().hintCount >= 20 && Main.MainInstance().hintCount < 30) {
 					odds = 15;
@@ -1904,7 +1904,7 @@ namespace Telvanex.A7
 
 					// Get the sophistication reward for the added levels!
 					int SophisticationReward = 0;
-					for (int packs = currentPack; packs < pack; packs++) {
+					for (int packs = currentPack; packs <= pack; packs++) {
 						for (int lvl=1; lvl<=MainInstance().TotalLevelsForPack(packs); lvl++) {
 							if (packs == currentPack) {
 								if (lvl < currentLevel) {
@@ -1912,7 +1912,7 @@ namespace Telvanex.A7
 								}
 							}
 							if (packs == pack) {
-								if (LevelsCountAtPackAndLevel(packs, lvl) >= amount) {
+								if (lvl >= level) {
 									continue;
 								}
 							}
@@ -1974,7 +1974,7 @@ namespace Telvanex.A7
 
 			// reset gamestate entriees!
 			List<string> keysToRemoveFromGameState = new List<string>();
-			foreach (string keyFromGameState in gameState.m_Dict.Keys) {
+			if (gameState != null) foreach (string keyFromGameState in gameState.m_Dict.Keys) {
 				keysToRemoveFromGameState.Add(keyFromGameState);
 			}
 			foreach (string keyToRemove in keysToRemoveFromGameState) {
