@@ -39,11 +39,7 @@ namespace Telvanex.A7
 				return;
 			}
 
-			// Home is pushed now rather than when its slide ends (SlideOut's isPrevious), because
-			// PackSelect's slide-in looks at the top of the stack as it starts.
-			CandyBase.instance.previousSceneStack.Push(this);
-			CandyBase.instance.previousRevealDirectionStack.Push(CandySlideDirection.Left);
-			SlideOut(CandySlideDirection.Left);
+			SlideOut(CandySlideDirection.Left, true);
 
 			RestartBackButtonTween("Back_IN", 0.75f);
 			PackSelect.instance.SlideIn(CandySlideDirection.Left);
