@@ -219,7 +219,7 @@ public class JpMessage : CandyPopup {
                     nextAction = delegate() {
                         guideHandObject.GetComponent<OnBoardHand>().KillAnimations();
                         guideHandObject.SetActive(false);
-                        CryptoPlayerPrefs.SetInt("onBoardStep", 4);
+                        CryptoPlayerPrefs.SetInt("onBoardStep", (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_STEP_4);
                         CryptoPlayerPrefs.Save();
                         Close();
                     };
@@ -284,7 +284,7 @@ public class JpMessage : CandyPopup {
                         Game.instance.EnableLettersForOnBoarding();
                     };
                     nextAction = delegate() {
-                        CryptoPlayerPrefs.SetInt("onBoardStep", 6);
+                        CryptoPlayerPrefs.SetInt("onBoardStep", (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_STEP_6);
                         CryptoPlayerPrefs.Save();
                         Close();
                     };
@@ -339,7 +339,7 @@ public class JpMessage : CandyPopup {
                         CandyBase.UnblockInteraction();
                     };
                     nextAction = delegate() {
-                        CryptoPlayerPrefs.SetInt("onBoardStep", 0);
+                        CryptoPlayerPrefs.SetInt("onBoardStep", (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_EMPTY);
                         CryptoPlayerPrefs.Save();
                         Game.instance.PopLetterForOnBoarding("C");
                         Game.instance.SaveGame();

@@ -244,10 +244,10 @@ namespace Telvanex.A7
 
 					if (curPack == 1 && curLevel < 7) {
 						// a new player!
-						CryptoPlayerPrefs.SetInt("onBoardStep", 0);
+						CryptoPlayerPrefs.SetInt("onBoardStep", (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_EMPTY);
 
 					} else {
-						CryptoPlayerPrefs.SetInt("onBoardStep", 0);
+						CryptoPlayerPrefs.SetInt("onBoardStep", (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_EMPTY);
 
 						// look where the user was to see which messages we should have already displayed											
 						if (curPack > 1 || (curPack == 1 && curLevel > 7))
@@ -262,9 +262,9 @@ namespace Telvanex.A7
 				} else {
 					if (CryptoPlayerPrefs.GetInt("currentPack") == 1 && CryptoPlayerPrefs.GetInt("currentLevel") == 1) {
 						// a new player
-						CryptoPlayerPrefs.SetInt("onBoardStep", 4);
+						CryptoPlayerPrefs.SetInt("onBoardStep", (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_STEP_4);
 					} else {
-						CryptoPlayerPrefs.SetInt("onBoardStep", 0);
+						CryptoPlayerPrefs.SetInt("onBoardStep", (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_EMPTY);
 					}
 				}
 					
@@ -378,7 +378,7 @@ namespace Telvanex.A7
 			JpMessage.instance.gameObject.SetActive(false);
 			JpMessage.instance.guideHandObject.SetActive(false);
 
-			if (CryptoPlayerPrefs.GetInt("onBoardStep") == 1) {
+			if (CryptoPlayerPrefs.GetInt("onBoardStep") == (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_STEP_EMPTY) {
 
 				// new user showing first time welcome onboard message
 				JpMessage.instance.onBoardStep = A7_ONBOARDING_STEPS.A7_ONBOARDING_UNRELATED_MESSAGE;
@@ -474,7 +474,7 @@ namespace Telvanex.A7
 			CryptoPlayerPrefs.SetInt("deepNotificationID", -1);
 
 			// onboarding prefs
-			CryptoPlayerPrefs.SetInt("onBoardStep", 1); // unrelated message
+			CryptoPlayerPrefs.SetInt("onBoardStep", (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_STEP_EMPTY); // unrelated message
 			CryptoPlayerPrefs.SetInt("worldTourOnBoardShown", 0);
 			CryptoPlayerPrefs.SetInt("starsOnBoardShown", 0);
 			CryptoPlayerPrefs.SetInt("dictionaryOnBoardShown", 0);
@@ -538,7 +538,7 @@ namespace Telvanex.A7
 			}
 		}
 		protected override void AndroidBackButton() {
-			if (!JpMessage.instance.gameObject.activeSelf && !JpReview.instance.gameObject.activeSelf && CryptoPlayerPrefs.GetInt("onBoardStep") == 0) {
+			if (!JpMessage.instance.gameObject.activeSelf && !JpReview.instance.gameObject.activeSelf && CryptoPlayerPrefs.GetInt("onBoardStep") == (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_EMPTY) {
 				base.AndroidBackButton();
 			}
 		}

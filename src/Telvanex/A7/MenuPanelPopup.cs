@@ -28,7 +28,7 @@ namespace Telvanex.A7
 		public override void Show()
 		{
 			//don't have popups appear during tutorial
-			if (CryptoPlayerPrefs.GetInt("onBoardStep") != 0)
+			if (CryptoPlayerPrefs.GetInt("onBoardStep") != (int)A7_ONBOARDING_STEPS.A7_ONBOARDING_EMPTY)
 			{
 				return;
 			}
