@@ -250,7 +250,7 @@ namespace Telvanex.A7
 			_dictLookup = false;
 			_touchedAnswer = string.Empty;
 			bezierPoints = new List<Vector3>();
-			_noodle = (Noodle)GameObject.Find("Noodle").GetComponent(typeof(Noodle));
+			_noodle = GameObject.Find("Noodle").GetComponent<Noodle>();
 			_soupPlateSpriteRenderer = GameObject.Find("Soup Bowl").GetComponent<SpriteRenderer>();
 			foreach (DOTweenAnimation doTweenAnimation in GameObject.Find("Soup Bowl").GetComponents<DOTweenAnimation>())
 			{
@@ -867,7 +867,7 @@ namespace Telvanex.A7
                 float xForWord = cosForWord * _noodlePositionRadius;
                 float yForWord = sinForWord * _noodlePositionRadius;
                 newWord.transform.localPosition = new Vector3(xForWord, yForWord, 0f);
-                _currentSoupNoodles.Add((SoupNoodle)newWord.GetComponent(typeof(SoupNoodle)));
+                _currentSoupNoodles.Add(newWord.GetComponent<SoupNoodle>());
 
                 // rim letters
                 GameObject newRimWord = (GameObject)Instantiate(Resources.Load("Prefabs/RimLetter"));
@@ -879,7 +879,7 @@ namespace Telvanex.A7
                 // Rim letters are keyed by the letter plus its position in the bowl, for example
                 // "A0" and "A3". This keeps repeated letters apart. AddToRim looks letters up with
                 // the same concatenation, so the two must stay in step.
-                _soupRimLetters.Add(letter + String.Empty + letterOrder, (RimLetter)newRimWord.GetComponent(typeof(RimLetter)));
+                _soupRimLetters.Add(letter + String.Empty + letterOrder, newRimWord.GetComponent<RimLetter>());
 
                 currentLetterIndex++;
                 letterOrder++;
@@ -1140,7 +1140,7 @@ namespace Telvanex.A7
 
                 float newX = startX + (letterIndex * letterBoxWidth);
 				newBox.transform.localPosition = new Vector3(newX, startY, 0f);
-                boxText[letterIndex] = (AnswerBox)newBox.GetComponent(typeof(AnswerBox));
+                boxText[letterIndex] = newBox.GetComponent<AnswerBox>();
                 boxText[letterIndex].isKeyword = isKeyword;
                 boxText[letterIndex].order = letterIndex;
                 boxText[letterIndex].Init();
@@ -1250,7 +1250,7 @@ namespace Telvanex.A7
 			{
                 if(child.gameObject.name.Equals("SoupNoodle(Clone)"))
                 {
-                    SoupNoodle sn = ((SoupNoodle)child.gameObject.GetComponent(typeof(SoupNoodle)));
+                    SoupNoodle sn = child.gameObject.GetComponent<SoupNoodle>();
                     // Only interactable letters count, so the tutorial can lock letters by
                     // clearing interactable.
                     if (sn.GetComponent<Collider2D>().OverlapPoint(Camera.main.ScreenToWorldPoint(position)) && sn.interactable)
@@ -1282,7 +1282,7 @@ namespace Telvanex.A7
 			{
                 if(child.gameObject.name.Equals("SoupNoodle(Clone)"))
                 {
-                    SoupNoodle sn = ((SoupNoodle)child.gameObject.GetComponent(typeof(SoupNoodle)));
+                    SoupNoodle sn = child.gameObject.GetComponent<SoupNoodle>();
                     // Letters already picked in this drag are skipped, so crossing a letter twice
                     // never adds it twice.
                     if(!sn.touched)
@@ -1470,7 +1470,7 @@ namespace Telvanex.A7
 			{
                 if(child.gameObject.name.Equals("SoupNoodle(Clone)"))
                 {
-                    SoupNoodle sn = ((SoupNoodle)child.gameObject.GetComponent(typeof(SoupNoodle)));
+                    SoupNoodle sn = child.gameObject.GetComponent<SoupNoodle>();
                     sn.touched = false;
                 }
             }

@@ -533,7 +533,7 @@ namespace Telvanex.A7
 				Game.instance.currentWord = string.Empty;
 				Game.instance.ClearNoodleTouch();
 				Game.instance.bezierPoints = new List<Vector3>();
-				Noodle noodle = ((Noodle)GameObject.Find("Noodle").GetComponent(typeof(Noodle)));
+				Noodle noodle = GameObject.Find("Noodle").GetComponent<Noodle>();
 				noodle.Clear();
 			}
 		}
