@@ -20,7 +20,7 @@ public class UnityDeeplinks : MonoBehaviour {
 		if (deeplink != null) {
 
 			var product = string.Empty;
-			var type = (string)null;
+			string type = null;
 
 			// Read product ID from query string
 			if (deeplink.StartsWith("a7android-hints://")) {
@@ -93,12 +93,12 @@ public class UnityDeeplinks : MonoBehaviour {
 
 
 	private void networkErrorMessage() {
-		var alert = AndroidMessage.Create("Error", "There was an error with the network while trying to redeem this gift coupon.");
+		AndroidMessage.Create("Error", "There was an error with the network while trying to redeem this gift coupon.");
     }
 
     private void alreadyRedeemedErrorMessage()
     {
-        var alert = AndroidMessage.Create("Error", "This gift coupon has already been redeemed.");
+        AndroidMessage.Create("Error", "This gift coupon has already been redeemed.");
     }
 
 

@@ -82,10 +82,10 @@ namespace NR_Busy
             // Example: with 8 parts each piece is rotated 45 degrees more than the last, and the
             // alpha step is 12.5 out of 100. A numberOfParts of zero gives an infinite step, but
             // then no parts are ever built.
-            chunk = 360.0f / (float)numberOfParts;
+            chunk = 360.0f / numberOfParts;
             // Alphas are kept on a 0 to 100 scale here and divided by 100 when applied, so piece i
             // starts at i/numberOfParts. With 4 parts that is 0, 0.25, 0.5 and 0.75.
-            alphaChunk = 100.0f / (float)numberOfParts;
+            alphaChunk = 100.0f / numberOfParts;
         }
 
         /// <summary>
@@ -156,8 +156,7 @@ namespace NR_Busy
                 var sprite = part.GetComponent<SpriteRenderer>();
                 sprite.color = myColor;
                 mySprites.Add(sprite);
-                Color tempColor = new Color(sprite.color.r, sprite.color.g, sprite.color.b, (i * alphaChunk) / 100.0f);
-                sprite.color = tempColor;
+                sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, (i * alphaChunk) / 100.0f);
             }
         }
 
@@ -178,8 +177,7 @@ namespace NR_Busy
                 var sprite = part.GetComponent<SpriteRenderer>();
                 sprite.color = myColor;
                 mySprites.Add(sprite);
-                Color tempColor = new Color(sprite.color.r, sprite.color.g, sprite.color.b, (i * alphaChunk) / 100.0f);
-                sprite.color = tempColor;
+                sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, (i * alphaChunk) / 100.0f);
             }
         }
 
@@ -198,8 +196,7 @@ namespace NR_Busy
                 var sprite = part.GetComponent<SpriteRenderer>();
                 sprite.color = myColor;
                 mySprites.Add(sprite);
-                Color tempColor = new Color(sprite.color.r, sprite.color.g, sprite.color.b, (i * alphaChunk) / 100.0f);
-                sprite.color = tempColor;
+                sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, (i * alphaChunk) / 100.0f);
             }
         }
 
@@ -221,8 +218,7 @@ namespace NR_Busy
                 {
                     chunk = 0;
                 }
-                Color tempColor = new Color(mySprites[i].color.r, mySprites[i].color.g, mySprites[i].color.b, chunk);
-                mySprites[i].color = tempColor;
+                mySprites[i].color = new Color(mySprites[i].color.r, mySprites[i].color.g, mySprites[i].color.b, chunk);
             }
         }
         /// <summary>
@@ -240,8 +236,7 @@ namespace NR_Busy
                 {
                     chunk = 1f;
                 }
-                Color tempColor = new Color(mySprites[i].color.r, mySprites[i].color.g, mySprites[i].color.b, chunk);
-                mySprites[i].color = tempColor;
+                mySprites[i].color = new Color(mySprites[i].color.r, mySprites[i].color.g, mySprites[i].color.b, chunk);
             }
         }
         /// <summary>

@@ -144,7 +144,7 @@ public class CandyBase : MonoBehaviour {
 		exitOnlyScenes = new HashSet<CandyScene>();
 		previousSceneStack = new Stack<CandyScene>();
 		previousRevealDirectionStack = new Stack<CandySlideDirection>();
-		firstRun = CryptoPlayerPrefs.HasKey("firstRun") ? CryptoPlayerPrefs.GetString("firstRun").Equals("true") ? true : false : true;
+		firstRun = CryptoPlayerPrefs.HasKey("firstRun") ? CryptoPlayerPrefs.GetString("firstRun").Equals("true") : true;
 		if (firstRun) {
 			InitPrefs();
 		} else {
@@ -429,7 +429,7 @@ public class CandyBase : MonoBehaviour {
 	
 	// a tween on the dummy object is used as the timer so that the wait obeys pausing
 	public static void GameWait(float duration, GameObject dummyObject, Action handler) {
-    	Tweener tween = dummyObject.transform.DOScale(dummyObject.transform.localScale, duration).OnComplete(()=>{handler();});
+    	dummyObject.transform.DOScale(dummyObject.transform.localScale, duration).OnComplete(()=>{handler();});
 	}
 	
 	#region BLOCK INTERACTION
@@ -560,11 +560,7 @@ public class CandyBase : MonoBehaviour {
 			request.Credentials = CredentialCache.DefaultNetworkCredentials;
 			using HttpWebResponse response = request.GetResponse() as HttpWebResponse;
 			//Returns TRUE if the Status code == 200 
-			if (response.StatusCode == HttpStatusCode.OK) {
-				return true;
-			} else {
-				return false;
-			}
+			return response.StatusCode == HttpStatusCode.OK;
 		} catch {
 			return false;
 		}

@@ -205,9 +205,7 @@ namespace Telvanex.A7
 
 				// Random sort keys reorder the bulb sprites so the colours differ on each claim.
 				System.Random rnd = new System.Random();
-				List<Sprite> shuffled = null;
-				shuffled = _lightBulbOnSprites.OrderBy(x => rnd.Next()).ToList();
-				_lightBulbOnSprites = shuffled;
+				_lightBulbOnSprites = _lightBulbOnSprites.OrderBy(x => rnd.Next()).ToList();
  
                 DOTween.Restart("DAILY_GIFT_HIDE_THANKS", true);
             }

@@ -49,8 +49,7 @@ namespace Telvanex.A7
 				Object.Destroy(child.gameObject);
 			}
 			Dictionary<string, object> definitionArray = Main.MainInstance().GetDefinitionsForWord(word);
-			string mode = word.ToLower();
-			_wordText.text = mode;
+			_wordText.text = word.ToLower();
 			// An empty "from" hides the source line; the branch below then moves the scroll area
 			// up 25 units and makes it 50 taller, 1280 instead of 1230.
 			string from = (string)definitionArray["from"];
@@ -132,7 +131,7 @@ namespace Telvanex.A7
 				Text formText = formObject.GetComponent<Text>();
 				if (formCount > 1)
 				{
-					formText.text = "" + overallIndex + ". " + (string)formDef["form"];
+					formText.text = overallIndex + ". " + formDef["form"];
 				}
 				else
 				{
@@ -161,7 +160,7 @@ namespace Telvanex.A7
 					Text definitionText = definitionObject.GetComponent<Text>();
 					if (subFormCount > 1)
 					{
-						definitionText.text = "" + formIndex + ": " + definition;
+						definitionText.text = formIndex + ": " + definition;
 					}
 					else
 					{
@@ -235,8 +234,7 @@ namespace Telvanex.A7
 
 		public void ShowMissing(string word)
 		{
-			string missingWord = word.ToLower();
-			_wordText.text = missingWord;
+			_wordText.text = word.ToLower();
 			_fromText.gameObject.SetActive(false);
 			_definitionScrollRectTransform.gameObject.SetActive(false);
 			_powererdByObject.SetActive(false);

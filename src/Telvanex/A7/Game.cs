@@ -852,7 +852,7 @@ namespace Telvanex.A7
                 // letters
                 GameObject newWord = (GameObject)Instantiate(Resources.Load("Prefabs/SoupNoodle"));
                 newWord.GetComponent<SoupNoodle>().letterOrder = letterOrder;
-                newWord.GetComponent<Text>().text = letter.ToString();
+                newWord.GetComponent<Text>().text = letter;
                 newWord.GetComponent<Text>().font = Resources.Load<Font>("Fonts/" + "noodle_" + ((int)Main.MainInstance().SoupForPack((Main.PACK_CAFES)(LevelSelect.instance.currentPack))) + "_209");
                 newWord.transform.SetParent(_noodleCanvas.transform);
                 newWord.transform.localScale = new Vector3((CandyBase.instance.transform.localScale.x * newWord.transform.localScale.x) * letterCountScale, (CandyBase.instance.transform.localScale.x * newWord.transform.localScale.y) * letterCountScale, 1.0f);
@@ -871,7 +871,7 @@ namespace Telvanex.A7
 
                 // rim letters
                 GameObject newRimWord = (GameObject)Instantiate(Resources.Load("Prefabs/RimLetter"));
-                newRimWord.GetComponent<Text>().text = letter.ToString();
+                newRimWord.GetComponent<Text>().text = letter;
                 newRimWord.GetComponent<Text>().font = Resources.Load<Font>("Fonts/" + "rim_" + ((int)Main.MainInstance().SoupForPack((Main.PACK_CAFES)(LevelSelect.instance.currentPack))) + "_120");
                 newRimWord.transform.SetParent(_noodleCanvas.transform);
                 newRimWord.transform.localScale = new Vector3((CandyBase.instance.transform.localScale.x * newRimWord.transform.localScale.x) * baseCountScale, (CandyBase.instance.transform.localScale.x * newRimWord.transform.localScale.y) * baseCountScale, 1.0f);
@@ -988,7 +988,7 @@ namespace Telvanex.A7
             }
             // Multiplying by this scene's scale keeps the boxes in proportion when the whole scene
             // is scaled for the screen.
-            localScale *= base.transform.localScale.x;
+            localScale *= transform.localScale.x;
 
             DebugLog("SCALE: " + localScale);
 
@@ -1399,8 +1399,7 @@ namespace Telvanex.A7
                     _currentSolved.Add(currentWord);
                     ShowSolution(currentWord);
 
-                    string kSuperlativeWord = currentWord;
-                    ShowKSuperlativeAsNeeded(kSuperlativeWord);
+                    ShowKSuperlativeAsNeeded(currentWord);
 
                     LogFlurryEvent("Progress - Correct Word");
                 }
@@ -1458,7 +1457,7 @@ namespace Telvanex.A7
                 {
                     // Storing the wrong word arms the twice-in-a-row check. After the disclaimer
                     // check the stored word is cleared, so a third try counts as a first one.
-                    _previouslyGuessedWord = String.Empty + currentWord;
+                    _previouslyGuessedWord = currentWord;
                 }
             }
 
@@ -2288,7 +2287,7 @@ namespace Telvanex.A7
                     Main.MainInstance().hintsRewardedNeededToBeDisplayed += Main.MainInstance().hintsRewardedForPackCompletion;
                     int level = Main.MainInstance().LevelsCountAtPackAndLevel(currentPack, Main.MainInstance().TotalLevelsForPack(currentPack));
                     LogFlurryEventWithParameters("Progress - Level Completed", new Dictionary<string, string>() { { "Level", string.Empty + (level+1) } });
-                    LogFlurryEventWithParameters("Progress - Pack Completed", new Dictionary<string, string>() { { "Pack", string.Empty + (currentPack+0) } });
+                    LogFlurryEventWithParameters("Progress - Pack Completed", new Dictionary<string, string>() { { "Pack", string.Empty + currentPack } });
                     LogFlurryEvent("Hints Rewarded - Pack Completed");
 
                     // Once the player passes the configured pack, a review prompt is scheduled 24

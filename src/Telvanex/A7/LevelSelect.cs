@@ -201,7 +201,7 @@ namespace Telvanex.A7
 
 		public void ScrollToTop ()
 		{
-			ScrollRect scrollView = base.gameObject.GetComponentInChildren<ScrollRect> ();
+			ScrollRect scrollView = gameObject.GetComponentInChildren<ScrollRect> ();
 			RectTransform content = (RectTransform) _scrollContent.transform;
 
 			scrollView.StopMovement ();

@@ -418,7 +418,7 @@ namespace Telvanex.A7
 			AudioSource bgSound = _background.GetComponent<AudioSource>();
 			bgSound.Stop();
 			bgSound.loop = true;
-			bgSound.clip = (AudioClip)Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)LevelSelect.instance.currentPack)));
+			bgSound.clip = Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)LevelSelect.instance.currentPack)));
 			bgSound.Play();
 
 			// this will load the game data and resize the game scene
@@ -583,14 +583,12 @@ namespace Telvanex.A7
 					// its between 00 and 15 hours
 					shallowOne = ((19 - curHour))*60*60 - (curMinute*60) + UnityEngine.Random.Range(0, 3600);
 				}
-				int shallowID = -1;
-				shallowID = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification("Letter Soup", shallowString, shallowOne);
+				int shallowID = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification("Letter Soup", shallowString, shallowOne);
 				CryptoPlayerPrefs.SetInt("shallowNotificationID", shallowID);
 			}
 
 			if (deepString.Length > 0) {
-				int deepID = -1;
-				deepID = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification("Letter Soup", deepString, deepOne);
+				int deepID = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification("Letter Soup", deepString, deepOne);
 				CryptoPlayerPrefs.SetString("deepNotificationDate", DateTime.UtcNow.AddSeconds(deepOne).ToString());
 				CryptoPlayerPrefs.SetInt("deepNotificationID", deepID);
 			}
@@ -876,7 +874,7 @@ namespace Telvanex.A7
 				string chars = sides[2];
 				string[] letterArray = new string[chars.Length];
 				for (int i=0; i<chars.Length; i++) {
-					letterArray[i] = "" + chars.Substring(i, 1);
+					letterArray[i] = chars.Substring(i, 1);
 				}
 				info["chars"] = letterArray;
 				info["theme"] = sides[3];
@@ -897,7 +895,7 @@ namespace Telvanex.A7
 		void LoadSavedGame() {
 
 			// preference settings
-			musicOn = CryptoPlayerPrefs.GetInt("musicOn") == 1 ? true : false;
+			musicOn = CryptoPlayerPrefs.GetInt("musicOn") == 1;
 			AudioSource music = _background.GetComponent<AudioSource>();
 			if (musicOn) {
 				music.volume = 0.75f;
@@ -905,8 +903,8 @@ namespace Telvanex.A7
 				music.volume = 0.0f;
 			}
 
-			soundEffectsOn = CryptoPlayerPrefs.GetInt("soundEffectsOn") == 1 ? true : false;
-			voiceEffectsOn = CryptoPlayerPrefs.GetInt("voiceEffectsOn") == 1 ? true : false;
+			soundEffectsOn = CryptoPlayerPrefs.GetInt("soundEffectsOn") == 1;
+			voiceEffectsOn = CryptoPlayerPrefs.GetInt("voiceEffectsOn") == 1;
 
 			// make sure pack/level is within bounds else back up to the saved lastPack/lastLevel
 			int packOne = CryptoPlayerPrefs.GetInt("currentPack");
@@ -923,7 +921,7 @@ namespace Telvanex.A7
 			hintCount = CryptoPlayerPrefs.GetInt("hintCount");
 			hintsRewardedNeededToBeDisplayed = CryptoPlayerPrefs.GetInt("hintsRewardedNeededToBeDisplayed");
 			totalSophistication = CryptoPlayerPrefs.GetInt("totalSophistication");
-			gameCompletedBefore = CryptoPlayerPrefs.GetString("gameCompletedBefore").Equals("true") ? true : false;			
+			gameCompletedBefore = CryptoPlayerPrefs.GetString("gameCompletedBefore").Equals("true");			
 
 			gameState = (JSONClass)JSON.Parse(CryptoPlayerPrefs.GetString("gameState"));
 			CandyBase.DebugLog("LOADED GAME STATE: " + gameState.ToString());
@@ -983,8 +981,8 @@ namespace Telvanex.A7
 			// rescaling the home screen board
 			GameObject homeBoard = GameObject.Find("Home Blackboard");
 			RectTransform homeBoardRect = (RectTransform)homeBoard.transform;
-			float newBoardWidth = (float)worldScreenWidth / homeBoardRect.localScale.x * 0.98f;
-			float newBoardHeight = (float)worldScreenHeight / homeBoardRect.localScale.y - ((float)worldScreenWidth / homeBoardRect.localScale.x - newBoardWidth);
+			float newBoardWidth = worldScreenWidth / homeBoardRect.localScale.x * 0.98f;
+			float newBoardHeight = worldScreenHeight / homeBoardRect.localScale.y - (worldScreenWidth / homeBoardRect.localScale.x - newBoardWidth);
 			homeBoardRect.sizeDelta = new Vector2(newBoardWidth, newBoardHeight);
 
 			GameObject homeCupButton = GameObject.Find("Home Settings Button");
@@ -998,7 +996,7 @@ namespace Telvanex.A7
 			GameObject packBoard = GameObject.Find("Pack Blackboard");
 			RectTransform packBoardRect = (RectTransform)packBoard.transform;
 			packCellScaleXFactor = newBoardWidth / packBoardRect.rect.width;
-			float packBoardHeight = newBoardHeight - (Math.Abs((float)packBoardRect.localPosition.y) / packBoardRect.localScale.y) * 2.0f;
+			float packBoardHeight = newBoardHeight - (Math.Abs(packBoardRect.localPosition.y) / packBoardRect.localScale.y) * 2.0f;
 			packBoardRect.sizeDelta = new Vector2(newBoardWidth, packBoardHeight);
 			GameObject packScrollView = GameObject.Find("Pack Scroll View");
 			((RectTransform)packScrollView.transform).sizeDelta = new Vector2(newBoardWidth, packBoardHeight - 60.0f); // 60 is the great container height
@@ -1040,8 +1038,8 @@ namespace Telvanex.A7
 			// instructions & dictionary overlay
 			GameObject instructionsBGImage = GameObject.Find("Instructions BG Image");
 			RectTransform instructionsBGImageRectTransform = (RectTransform)instructionsBGImage.transform;
-			float newOverlayFrameWidth = (float)worldScreenWidth / instructionsBGImageRectTransform.localScale.x;
-			float newOverlayFrameHeight = (float)worldScreenHeight / instructionsBGImageRectTransform.localScale.y;
+			float newOverlayFrameWidth = worldScreenWidth / instructionsBGImageRectTransform.localScale.x;
+			float newOverlayFrameHeight = worldScreenHeight / instructionsBGImageRectTransform.localScale.y;
 			float prevOverlayFrameWidth = instructionsBGImageRectTransform.sizeDelta.x;
 			float prevOverlayFrameHeight = instructionsBGImageRectTransform.sizeDelta.y;
 			instructionsBGImageRectTransform.sizeDelta = new Vector2(newOverlayFrameWidth, newOverlayFrameHeight);
@@ -1120,7 +1118,7 @@ namespace Telvanex.A7
 
 			GameObject jpReviewBoardImage = GameObject.Find("JP Review Board");
 			RectTransform jpReviewBoardImageRectTransform = (RectTransform)jpReviewBoardImage.transform;
-			float newReviewBoardWidth = (float)worldScreenWidth / homeBoardRect.localScale.x * 0.98f;
+			float newReviewBoardWidth = worldScreenWidth / homeBoardRect.localScale.x * 0.98f;
 			jpReviewBoardImageRectTransform.sizeDelta = new Vector2(newReviewBoardWidth, jpReviewBoardImageRectTransform.sizeDelta.y);
 
 		}
@@ -1150,7 +1148,7 @@ namespace Telvanex.A7
 					AudioSource bgSoundOne = _background.GetComponent<AudioSource>();
 					bgSoundOne.Stop();
 					bgSoundOne.loop = true;
-					bgSoundOne.clip = (AudioClip)Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)pack)));
+					bgSoundOne.clip = Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)pack)));
 					bgSoundOne.Play();
 					_bgFadeInTween.Restart(true);
 					})
@@ -1162,7 +1160,7 @@ namespace Telvanex.A7
 				AudioSource bgSoundOne = _background.GetComponent<AudioSource>();
 				bgSoundOne.Stop();
 				bgSoundOne.loop = true;
-				bgSoundOne.clip = (AudioClip)Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)pack)));
+				bgSoundOne.clip = Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)pack)));
 				bgSoundOne.Play();
 			}
 
@@ -1583,7 +1581,7 @@ namespace Telvanex.A7
 			if (level < 0) { level = 0; }
 			string result = string.Empty;
 			foreach (KeyValuePair<int, string> ordeal in PositionsForGameLevels()) {
-				if (level >= (int)ordeal.Key) {
+				if (level >= ordeal.Key) {
 					result = ordeal.Value;
 				} else {
 					break;
@@ -1595,7 +1593,7 @@ namespace Telvanex.A7
 			int count = LevelsCountAtPackAndLevel(pack, level);
 			int result = 0;
 			foreach (KeyValuePair<int, string> ordeal in PositionsForGameLevels()) {
-				result = (int)ordeal.Key;
+				result = ordeal.Key;
 				if (count < result) {
 					break;
 				}
@@ -1892,7 +1890,7 @@ namespace Telvanex.A7
 				Main.MainInstance().hintCount += amount;
 				CandyBase.instance.noAds = true;
 				Main.MainInstance().PlaySoundEffect(Game.instance.hintSound);
-				AndroidMessage msgOne = AndroidMessage.Create("Success", "Your gift coupon has been redeemed for " + amount + " free hints!");
+				AndroidMessage.Create("Success", "Your gift coupon has been redeemed for " + amount + " free hints!");
 			} else if (type.Equals("a7android-progress")) {
 				int currentPack = CryptoPlayerPrefs.GetInt("currentPack");
 				int currentLevel = CryptoPlayerPrefs.GetInt("currentLevel");
@@ -1919,8 +1917,7 @@ namespace Telvanex.A7
 							SophisticationReward += MainInstance().SophisticationRewardedPerLevelInPack(packs);
 						}
 						if (packs != pack) {
-							int rewardOne = MainInstance().hintsRewardedForPackCompletion;
-							MainInstance().hintsRewardedNeededToBeDisplayed += rewardOne;
+							MainInstance().hintsRewardedNeededToBeDisplayed += MainInstance().hintsRewardedForPackCompletion;
 						}
 					}
 
@@ -1940,7 +1937,7 @@ namespace Telvanex.A7
 				}
 			} else {
 				// unknown type and/or amount (still has been redeemed)
-				AndroidMessage msgOne = AndroidMessage.Create("Error", "There was an error redeeming this gift coupon.");
+				AndroidMessage.Create("Error", "There was an error redeeming this gift coupon.");
 			}
 			CryptoPlayerPrefs.Save();
 		}

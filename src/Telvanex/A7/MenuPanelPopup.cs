@@ -89,7 +89,7 @@ namespace Telvanex.A7
 		public void ShowStore()
 		{
 			Close();
-			StorePanelPopup.instance.Show();;
+			StorePanelPopup.instance.Show();
 		}
 	}
 }

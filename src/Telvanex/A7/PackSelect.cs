@@ -338,7 +338,7 @@ namespace Telvanex.A7
 			float damping = -scrollContent.localPosition.y*2*(1.0f + scrollRect.decelerationRate);
 
 			//move content a little above the top to make sure we have enough velocity to bounce back to the top... sometimes it stops right at the top without this
-			scrollContent.localPosition = new Vector3(scrollContent.localPosition.x, scrollContent.localPosition.y - 1, scrollContent.localPosition.z);;
+			scrollContent.localPosition = new Vector3(scrollContent.localPosition.x, scrollContent.localPosition.y - 1, scrollContent.localPosition.z);
 			scrollRect.velocity = new Vector2(0, damping);
 		}
 
