@@ -36,8 +36,8 @@ public class UnityDeeplinks : MonoBehaviour {
 			if (type != null && product.StartsWith("cc=")){
 
 				// The code is added to the URL exactly as received, with no escaping.
-				var magic = product.Substring("cc=".Length);
-				StartCoroutine (RedeemOnServer (type, magic));
+				var code = product.Substring("cc=".Length);
+				StartCoroutine (RedeemOnServer (type, code));
 			} else {
 				CandyBase.DebugLog ("$$$$$$$$$$$$$$$$$ DEEP LINK ERROR FOR: " + deeplink);
 				CandyBase.DebugLog ("$$$$ DEEP ERROR 1");
@@ -48,10 +48,10 @@ public class UnityDeeplinks : MonoBehaviour {
 	}
 
 
-	public IEnumerator RedeemOnServer(string type, string magic){
+	public IEnumerator RedeemOnServer(string type, string code){
 		CandyBase.DebugLog ("$$$$$$$$$$$$$$$$$ DEEP LINK FOR: " + type);
 		var ccUrl = "https://coupon-credit.example/api/";
-		var requestUrl = ccUrl + magic;
+		var requestUrl = ccUrl + code;
 		CandyBase.DebugLog ("$$$$$$$$$$$$$$$$$ REQUEST URL: " + ccUrl);
 		using WWW www = new WWW(requestUrl);
 		yield return www;

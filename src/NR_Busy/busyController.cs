@@ -213,12 +213,12 @@ namespace NR_Busy
                 // At the default speed of 4 each piece gains 0.08 alpha per step and wraps to 0
                 // once it passes 0.99. Because the starting alphas differ, the brightest piece
                 // seems to move around the set.
-                float chunk = mySprites[i].color.a + (0.02f * speed);
-                if (chunk > 0.99f)
+                float alpha = mySprites[i].color.a + (0.02f * speed);
+                if (alpha > 0.99f)
                 {
-                    chunk = 0;
+                    alpha = 0;
                 }
-                mySprites[i].color = new Color(mySprites[i].color.r, mySprites[i].color.g, mySprites[i].color.b, chunk);
+                mySprites[i].color = new Color(mySprites[i].color.r, mySprites[i].color.g, mySprites[i].color.b, alpha);
             }
         }
         /// <summary>
@@ -231,12 +231,12 @@ namespace NR_Busy
                 if (off) { return; }
                 // This mirrors setColors: alpha falls by 0.02 times speed and wraps back to 1
                 // below 0.01, so the bright spot travels the other way.
-                float chunk = mySprites[i].color.a - (0.02f * speed);
-                if (chunk < 0.01f)
+                float alpha = mySprites[i].color.a - (0.02f * speed);
+                if (alpha < 0.01f)
                 {
-                    chunk = 1f;
+                    alpha = 1f;
                 }
-                mySprites[i].color = new Color(mySprites[i].color.r, mySprites[i].color.g, mySprites[i].color.b, chunk);
+                mySprites[i].color = new Color(mySprites[i].color.r, mySprites[i].color.g, mySprites[i].color.b, alpha);
             }
         }
         /// <summary>

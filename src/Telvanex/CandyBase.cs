@@ -611,13 +611,13 @@ public class CandyBase : MonoBehaviour {
 	
 	// USER TIME IN APP
 	public static int UserMinutesInApp() {
-		long msInApp = Convert.ToInt64((DateTime.UtcNow - instance._appStartedOn).TotalSeconds);
+		long secondsInApp = Convert.ToInt64((DateTime.UtcNow - instance._appStartedOn).TotalSeconds);
 		
 		if (CryptoPlayerPrefs.HasKey("userCumulativeSecondsInApp")) {
-			msInApp += CryptoPlayerPrefs.GetLong("userCumulativeSecondsInApp");
+			secondsInApp += CryptoPlayerPrefs.GetLong("userCumulativeSecondsInApp");
 		}
 		
-		return Mathf.RoundToInt(msInApp / 60f);
+		return Mathf.RoundToInt(secondsInApp / 60f);
 	}
 	
 	#region ANDROID UI SUPPORT

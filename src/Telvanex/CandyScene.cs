@@ -33,8 +33,8 @@ namespace Telvanex
            // Visible world height is twice orthographicSize, and width scales it by the aspect
            // ratio. For example, size 5 on 1080x1920 gives 10 high and 5.625 wide, so the start
            // point is one full screen off.
-           float		    _orthoSize = Camera.main.orthographicSize * 2.0f;
-            float        _cameraWidth = Screen.width * (_orthoSize / Screen.height);
+           float		    _cameraHeight = Camera.main.orthographicSize * 2.0f;
+            float        _cameraWidth = Screen.width * (_cameraHeight / Screen.height);
 
            Vector3	endPosition = new Vector3(0.0f, 0.0f, 0.0f);
 
@@ -43,11 +43,11 @@ namespace Telvanex
            switch (direction)
             {
                 case CandySlideDirection.Up:
-			        this.transform.position	= new Vector3(this.transform.position.x, -_orthoSize, this.transform.position.z);
+			        this.transform.position	= new Vector3(this.transform.position.x, -_cameraHeight, this.transform.position.z);
 			        endPosition = new Vector3(this.transform.position.x, 0.0f, this.transform.position.z);                    
                     break;
                 case CandySlideDirection.Down:
-                    this.transform.position	= new Vector3(this.transform.position.x, _orthoSize, this.transform.position.z);
+                    this.transform.position	= new Vector3(this.transform.position.x, _cameraHeight, this.transform.position.z);
 			        endPosition = new Vector3(this.transform.position.x, 0.0f, this.transform.position.z);                    
                     break;
                 case CandySlideDirection.Left:
@@ -138,17 +138,17 @@ namespace Telvanex
            // underneath.
            _coverSlideOutStarted = true;
 
-           float		_orthoSize          = Camera.main.orthographicSize * 2.0f;
-            float        _cameraWidth = Screen.width * (_orthoSize / Screen.height);
+           float		_cameraHeight          = Camera.main.orthographicSize * 2.0f;
+            float        _cameraWidth = Screen.width * (_cameraHeight / Screen.height);
            Vector3	    endPosition         = new Vector3(0.0f, 0.0f, 0.0f);
 
            switch (direction)
            {
                 case CandySlideDirection.Up:
-			        endPosition = new Vector3(this.transform.position.x, _orthoSize, this.transform.position.z);
+			        endPosition = new Vector3(this.transform.position.x, _cameraHeight, this.transform.position.z);
                     break;
                 case CandySlideDirection.Down:
-			        endPosition = new Vector3(this.transform.position.x, -_orthoSize, this.transform.position.z);
+			        endPosition = new Vector3(this.transform.position.x, -_cameraHeight, this.transform.position.z);
                     break;
                 case CandySlideDirection.Left:
 			        endPosition = new Vector3(-_cameraWidth, this.transform.position.y, this.transform.position.z);

@@ -11,7 +11,7 @@ namespace Telvanex.A7
 
 		private RectTransform _definitionScrollRectTransform;
 		private RectTransform _definitionContentRectTransform;
-		private GameObject _powererdByObject;
+		private GameObject _poweredByObject;
 		private GameObject _mwObject;
 		private GameObject _missingObject;
 		private Text _wordText;
@@ -23,7 +23,7 @@ namespace Telvanex.A7
 			instance = this;
 			_definitionScrollRectTransform = GameObject.Find("Dictionary Definition Scroll").GetComponent<RectTransform>();
 			_definitionContentRectTransform = GameObject.Find("Dictionary Content").GetComponent<RectTransform>();
-			_powererdByObject = GameObject.Find("Dictionary Powered By");
+			_poweredByObject = GameObject.Find("Dictionary Powered By");
 			_mwObject = GameObject.Find("Dictionary Merriam-Webster");
 			_missingObject = GameObject.Find("Dictionary Missing Definition");
 			_wordText = GameObject.Find("Dictionary Word").GetComponent<Text>();
@@ -48,11 +48,11 @@ namespace Telvanex.A7
 			{
 				Object.Destroy(child.gameObject);
 			}
-			Dictionary<string, object> definitionArray = Main.MainInstance().GetDefinitionsForWord(word);
+			Dictionary<string, object> wordDefinitions = Main.MainInstance().GetDefinitionsForWord(word);
 			_wordText.text = word.ToLower();
 			// An empty "from" hides the source line; the branch below then moves the scroll area
 			// up 25 units and makes it 50 taller, 1280 instead of 1230.
-			string from = (string)definitionArray["from"];
+			string from = (string)wordDefinitions["from"];
 			_fromText.text = "(from: " + from + ")";
 			_fromText.gameObject.SetActive(!from.Equals(string.Empty));
 			_definitionScrollRectTransform.gameObject.SetActive(true);
@@ -72,7 +72,7 @@ namespace Telvanex.A7
 			int overallIndex = 1;
 			// Forms are counted in a first pass so numbering ("1. noun") only appears when more
 			// than one form survives filtering.
-			List<Dictionary<string, object>> otherForms = (List<Dictionary<string, object>>)definitionArray["forms"];
+			List<Dictionary<string, object>> otherForms = (List<Dictionary<string, object>>)wordDefinitions["forms"];
 
 			// count how many forms have actual definitions
 			int formCount = 0;
@@ -190,42 +190,42 @@ namespace Telvanex.A7
 
 			int objectIndex = 0;
 			int formGameObjectIndex = 0;
-			foreach (GameObject gameObject in allGameObjects)
+			foreach (GameObject contentObject in allGameObjects)
 			{
-				RectTransform transform = gameObject.GetComponent<RectTransform>();
+				RectTransform contentTransform = contentObject.GetComponent<RectTransform>();
 
-				Main.DebugLog("** " + transform.localPosition.y + " ::: " + scrollContentHeight);
+				Main.DebugLog("** " + contentTransform.localPosition.y + " ::: " + scrollContentHeight);
 
 				// first calculate the total scroll viewer height from the top
 				// that is effectively the total ht of the scroll viewer /2 - the y pos of the obejct
-				float newY = (scrollContentHeight / 2) - transform.localPosition.y;
+				float newY = (scrollContentHeight / 2) - contentTransform.localPosition.y;
 				Main.DebugLog("** newY? " + newY);
 
 				// currently the pivot point is the center of the scroll viewer so we need another 1/2 the scroll viewer height to get to the top
-				gameObject.transform.SetParent(_definitionContentRectTransform.gameObject.transform);
-				gameObject.transform.localScale = new Vector3(1, 1, 1);
+				contentObject.transform.SetParent(_definitionContentRectTransform.gameObject.transform);
+				contentObject.transform.localScale = new Vector3(1, 1, 1);
 				newY -= (scrollContentHeight / 2) + 25;
 
 				// formGameObjectIndexes is ascending, so one cursor suffices; the bounds check
 				// stops it once every header is matched.
 				if (formGameObjectIndex < formGameObjectIndexes.Count && objectIndex == formGameObjectIndexes[formGameObjectIndex])
 				{
-					transform.localPosition = new Vector3(transform.localPosition.x, newY, 0);
-					transform.anchoredPosition = new Vector2(0, transform.anchoredPosition.y);
+					contentTransform.localPosition = new Vector3(contentTransform.localPosition.x, newY, 0);
+					contentTransform.anchoredPosition = new Vector2(0, contentTransform.anchoredPosition.y);
 					formGameObjectIndex++;
 				}
 				else
 				{
-					transform.localPosition = new Vector3(transform.localPosition.x, newY, 0);
+					contentTransform.localPosition = new Vector3(contentTransform.localPosition.x, newY, 0);
 					// Definitions are indented 50 units from the headers, which sit at x 0.
-					transform.anchoredPosition = new Vector2(50, transform.anchoredPosition.y);
+					contentTransform.anchoredPosition = new Vector2(50, contentTransform.anchoredPosition.y);
 				}
 				objectIndex++;
 			}
 
 			// The attribution and missing notices are hidden on every successful lookup, since
 			// ShowMissing turns the missing one on.
-			_powererdByObject.SetActive(false);
+			_poweredByObject.SetActive(false);
 			_mwObject.SetActive(false);
 			_missingObject.SetActive(false);
 
@@ -237,7 +237,7 @@ namespace Telvanex.A7
 			_wordText.text = word.ToLower();
 			_fromText.gameObject.SetActive(false);
 			_definitionScrollRectTransform.gameObject.SetActive(false);
-			_powererdByObject.SetActive(false);
+			_poweredByObject.SetActive(false);
 			_mwObject.SetActive(false);
 			_missingObject.SetActive(true);
 			Show();

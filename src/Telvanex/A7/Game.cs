@@ -850,36 +850,36 @@ namespace Telvanex.A7
             foreach (string letter in _currentChars)
             {
                 // letters
-                GameObject newWord = (GameObject)Instantiate(Resources.Load("Prefabs/SoupNoodle"));
-                newWord.GetComponent<SoupNoodle>().letterOrder = letterOrder;
-                newWord.GetComponent<Text>().text = letter;
-                newWord.GetComponent<Text>().font = Resources.Load<Font>("Fonts/" + "noodle_" + ((int)Main.MainInstance().SoupForPack((Main.PACK_CAFES)(LevelSelect.instance.currentPack))) + "_209");
-                newWord.transform.SetParent(_noodleCanvas.transform);
-                newWord.transform.localScale = new Vector3((CandyBase.instance.transform.localScale.x * newWord.transform.localScale.x) * letterCountScale, (CandyBase.instance.transform.localScale.x * newWord.transform.localScale.y) * letterCountScale, 1.0f);
+                GameObject newLetter = (GameObject)Instantiate(Resources.Load("Prefabs/SoupNoodle"));
+                newLetter.GetComponent<SoupNoodle>().letterOrder = letterOrder;
+                newLetter.GetComponent<Text>().text = letter;
+                newLetter.GetComponent<Text>().font = Resources.Load<Font>("Fonts/" + "noodle_" + ((int)Main.MainInstance().SoupForPack((Main.PACK_CAFES)(LevelSelect.instance.currentPack))) + "_209");
+                newLetter.transform.SetParent(_noodleCanvas.transform);
+                newLetter.transform.localScale = new Vector3((CandyBase.instance.transform.localScale.x * newLetter.transform.localScale.x) * letterCountScale, (CandyBase.instance.transform.localScale.x * newLetter.transform.localScale.y) * letterCountScale, 1.0f);
                 // Tilts each letter by up to just under 12°. The sign alternates from letter to
                 // letter so neighbouring letters lean opposite ways. Random.Range with ints
                 // excludes 100, so the largest tilt is 11.88°.
                 float localRotation = (letterOrder % 2 == 0 ? -1f : 1f) * (12f * UnityEngine.Random.Range(0, 100) / 100f);
-                newWord.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, localRotation));
+                newLetter.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, localRotation));
                 float chunkForWord = chunk + chunkForLetter * currentLetterIndex;
                 float cosForWord = Mathf.Cos(chunkForWord);
                 float sinForWord = Mathf.Sin(chunkForWord);
                 float xForWord = cosForWord * _noodlePositionRadius;
                 float yForWord = sinForWord * _noodlePositionRadius;
-                newWord.transform.localPosition = new Vector3(xForWord, yForWord, 0f);
-                _currentSoupNoodles.Add(newWord.GetComponent<SoupNoodle>());
+                newLetter.transform.localPosition = new Vector3(xForWord, yForWord, 0f);
+                _currentSoupNoodles.Add(newLetter.GetComponent<SoupNoodle>());
 
                 // rim letters
-                GameObject newRimWord = (GameObject)Instantiate(Resources.Load("Prefabs/RimLetter"));
-                newRimWord.GetComponent<Text>().text = letter;
-                newRimWord.GetComponent<Text>().font = Resources.Load<Font>("Fonts/" + "rim_" + ((int)Main.MainInstance().SoupForPack((Main.PACK_CAFES)(LevelSelect.instance.currentPack))) + "_120");
-                newRimWord.transform.SetParent(_noodleCanvas.transform);
-                newRimWord.transform.localScale = new Vector3((CandyBase.instance.transform.localScale.x * newRimWord.transform.localScale.x) * baseCountScale, (CandyBase.instance.transform.localScale.x * newRimWord.transform.localScale.y) * baseCountScale, 1.0f);
-                newRimWord.SetActive(false);
+                GameObject newRimLetter = (GameObject)Instantiate(Resources.Load("Prefabs/RimLetter"));
+                newRimLetter.GetComponent<Text>().text = letter;
+                newRimLetter.GetComponent<Text>().font = Resources.Load<Font>("Fonts/" + "rim_" + ((int)Main.MainInstance().SoupForPack((Main.PACK_CAFES)(LevelSelect.instance.currentPack))) + "_120");
+                newRimLetter.transform.SetParent(_noodleCanvas.transform);
+                newRimLetter.transform.localScale = new Vector3((CandyBase.instance.transform.localScale.x * newRimLetter.transform.localScale.x) * baseCountScale, (CandyBase.instance.transform.localScale.x * newRimLetter.transform.localScale.y) * baseCountScale, 1.0f);
+                newRimLetter.SetActive(false);
                 // Rim letters are keyed by the letter plus its position in the bowl, for example
                 // "A0" and "A3". This keeps repeated letters apart. AddToRim looks letters up with
                 // the same concatenation, so the two must stay in step.
-                _soupRimLetters.Add(letter + String.Empty + letterOrder, newRimWord.GetComponent<RimLetter>());
+                _soupRimLetters.Add(letter + String.Empty + letterOrder, newRimLetter.GetComponent<RimLetter>());
 
                 currentLetterIndex++;
                 letterOrder++;
@@ -1566,7 +1566,7 @@ namespace Telvanex.A7
 
             _clearBezierSolution = true;
 
-            bool savedSinceNoUpates = true;
+            bool shouldSave = true;
 
             int currentPack = LevelSelect.instance.currentPack;
 
@@ -1576,22 +1576,22 @@ namespace Telvanex.A7
             if ((currentPack == 1) && (currentLevel == 1))
             {
                 JpMessage.instance.NextAction();
-                savedSinceNoUpates = (_currentSolved.Count == _levelSolutions.Length);
+                shouldSave = (_currentSolved.Count == _levelSolutions.Length);
             }
             else
             if ((currentPack == 1) && (currentLevel == 2) && (_currentSolved.Count == _levelSolutions.Length))
             {
                 JpMessage.instance.NextAction();
-                savedSinceNoUpates = (_currentSolved.Count == _levelSolutions.Length);
+                shouldSave = (_currentSolved.Count == _levelSolutions.Length);
             }
             else
             if ((currentPack == 1) && (currentLevel == 3))
             {
                 JpMessage.instance.NextAction();
-                savedSinceNoUpates = JpMessage.instance.onBoardStep == A7_ONBOARDING_STEPS.A7_ONBOARDING_CLEARED;
+                shouldSave = JpMessage.instance.onBoardStep == A7_ONBOARDING_STEPS.A7_ONBOARDING_CLEARED;
             }
 
-            if (savedSinceNoUpates)
+            if (shouldSave)
             {
                 SaveGame();
             }
@@ -1862,11 +1862,11 @@ namespace Telvanex.A7
                 DebugLog("#### ---- #### Free Hint Finding Tweens...");
 
                 Tween freeHintTweenIn = null;
-                foreach(DOTweenAnimation x in _freeHintButton.GetComponents<DOTweenAnimation>())
+                foreach(DOTweenAnimation doTweenAnimation in _freeHintButton.GetComponents<DOTweenAnimation>())
                 {
-                    if(x.tween.id.Equals("Free_Hint_IN"))
+                    if(doTweenAnimation.tween.id.Equals("Free_Hint_IN"))
                     {
-                        freeHintTweenIn = x.tween;
+                        freeHintTweenIn = doTweenAnimation.tween;
                         DebugLog("#### ---- #### Free Hint Tween Found!");
                         break;
                     }
@@ -1895,24 +1895,24 @@ namespace Telvanex.A7
 			DebugLog("#### ---- #### OUT_IF_WARRANTED - Free Hint Button Transform = (" + _freeHintButton.transform.localPosition.x + "," + _freeHintButton.transform.localPosition.y + "," + _freeHintButton.transform.localPosition.z + ")");
             DebugLog("#### ---- #### OUT_IF_WARRANTED - Free Hint Button Active? " + ((_freeHintButton.activeSelf)?"YES":"NO"));
 
-            Tween x = null;
+            Tween freeHintTweenOut = null;
 
             if (_freeHintButton.activeSelf && _freeHintButtonShowing)
             {
-                foreach(DOTweenAnimation y in _freeHintButton.GetComponents<DOTweenAnimation>())
+                foreach(DOTweenAnimation doTweenAnimation in _freeHintButton.GetComponents<DOTweenAnimation>())
                 {
-                    if(y.tween.id.Equals("Free_Hint_OUT"))
+                    if(doTweenAnimation.tween.id.Equals("Free_Hint_OUT"))
                     {
-                        x = y.tween;
+                        freeHintTweenOut = doTweenAnimation.tween;
                         break;
                     }
                 }
             }
 
-            if(x != null)
+            if(freeHintTweenOut != null)
             {
                 _freeHintButtonShowing = false;
-                x.Restart(true);
+                freeHintTweenOut.Restart(true);
             }
         }
 
@@ -1928,17 +1928,17 @@ namespace Telvanex.A7
                 _userClickedFreeHintButton = true;
                 Main.MainInstance().ClearViewFlag();
 
-				Tween x = null;
-				foreach(DOTweenAnimation y in _freeHintButton.GetComponents<DOTweenAnimation>())
+				Tween freeHintTweenOut = null;
+				foreach(DOTweenAnimation doTweenAnimation in _freeHintButton.GetComponents<DOTweenAnimation>())
 				{
-					if(y.tween.id.Equals("Free_Hint_OUT"))
+					if(doTweenAnimation.tween.id.Equals("Free_Hint_OUT"))
 					{
-						x = y.tween;
+						freeHintTweenOut = doTweenAnimation.tween;
 						break;
 					}
 				}
                 _freeHintButtonShowing = false;
-                x.Restart(true);
+                freeHintTweenOut.Restart(true);
             }
         }
 
@@ -2664,18 +2664,18 @@ namespace Telvanex.A7
             // the later in-tweens start from there.
             _jpHand.transform.localPosition = new Vector3(_jpHand.transform.localPosition.x + tweenIn.endValueV3.x, _jpHand.transform.localPosition.y + tweenIn.endValueV3.y, _jpHand.transform.localPosition.z);
 
-            DOTweenAnimation tweenInPlate = null;
+            DOTweenAnimation plateTweenOut = null;
 
             foreach (DOTweenAnimation doTweenAnimation in _soupBowl.GetComponents<DOTweenAnimation>())
             {
                 if (doTweenAnimation.tween.id.Equals("Soup_OUT"))
                 {
-                    tweenInPlate = doTweenAnimation;
+                    plateTweenOut = doTweenAnimation;
                     break;
                 }
             }
 
-            _soupBowl.transform.localPosition = new Vector3(_soupBowl.transform.localPosition.x + tweenInPlate.endValueV3.x, _soupBowl.transform.localPosition.y + tweenInPlate.endValueV3.y, _soupBowl.transform.localPosition.z);
+            _soupBowl.transform.localPosition = new Vector3(_soupBowl.transform.localPosition.x + plateTweenOut.endValueV3.x, _soupBowl.transform.localPosition.y + plateTweenOut.endValueV3.y, _soupBowl.transform.localPosition.z);
 
             SetupLevel(LevelSelect.instance.currentPack, currentLevel);
 
@@ -2695,16 +2695,16 @@ namespace Telvanex.A7
                 }
             }
 
-            Tween backTweenIn = null;
-            foreach(DOTweenAnimation x in GameObject.Find("Back Button").GetComponents<DOTweenAnimation>())
+            Tween backTweenOut = null;
+            foreach(DOTweenAnimation doTweenAnimation in GameObject.Find("Back Button").GetComponents<DOTweenAnimation>())
             {
-                if(x.tween.id.Equals("Back_OUT"))
+                if(doTweenAnimation.tween.id.Equals("Back_OUT"))
                 {
-                    backTweenIn = x.tween;
+                    backTweenOut = doTweenAnimation.tween;
                     break;
                 }
             }
-            backTweenIn.SetDelay(0.2f).Restart(true);
+            backTweenOut.SetDelay(0.2f).Restart(true);
 
             base.SlideIn(direction, isCover, slideDuration, delay);
         }
@@ -2736,51 +2736,51 @@ namespace Telvanex.A7
             {
                 // search for the game settings buttons
 
-                Tween stirTweenIn = null;
-                foreach(DOTweenAnimation x in GameObject.Find("Stir Button").GetComponents<DOTweenAnimation>())
+                Tween stirTweenOut = null;
+                foreach(DOTweenAnimation doTweenAnimation in GameObject.Find("Stir Button").GetComponents<DOTweenAnimation>())
                 {
-                    if(x.tween.id.Equals("Stir_OUT"))
+                    if(doTweenAnimation.tween.id.Equals("Stir_OUT"))
                     {
-                        stirTweenIn = x.tween;
+                        stirTweenOut = doTweenAnimation.tween;
                         break;
                     }
                 }
 
-                Tween hintTweenIn = null;
-                foreach(DOTweenAnimation x in GameObject.Find("Hint Button").GetComponents<DOTweenAnimation>())
+                Tween hintTweenOut = null;
+                foreach(DOTweenAnimation doTweenAnimation in GameObject.Find("Hint Button").GetComponents<DOTweenAnimation>())
                 {
-                    if(x.tween.id.Equals("Hint_OUT"))
+                    if(doTweenAnimation.tween.id.Equals("Hint_OUT"))
                     {
-                        hintTweenIn = x.tween;
+                        hintTweenOut = doTweenAnimation.tween;
                         break;
                     }
                 }
 
-                Tween menuTweenIn = null;
-                foreach(DOTweenAnimation x in GameObject.Find("Menu Button").GetComponents<DOTweenAnimation>())
+                Tween menuTweenOut = null;
+                foreach(DOTweenAnimation doTweenAnimation in GameObject.Find("Menu Button").GetComponents<DOTweenAnimation>())
                 {
-                    if(x.tween.id.Equals("Menu_OUT"))
+                    if(doTweenAnimation.tween.id.Equals("Menu_OUT"))
                     {
-                        menuTweenIn = x.tween;
+                        menuTweenOut = doTweenAnimation.tween;
                         break;
                     }
                 }
 
-                Tween storeTweenIn = null;
-                foreach(DOTweenAnimation x in GameObject.Find("Store Button").GetComponents<DOTweenAnimation>())
+                Tween storeTweenOut = null;
+                foreach(DOTweenAnimation doTweenAnimation in GameObject.Find("Store Button").GetComponents<DOTweenAnimation>())
                 {
-                    if(x.tween.id.Equals("Store_OUT"))
+                    if(doTweenAnimation.tween.id.Equals("Store_OUT"))
                     {
-                        storeTweenIn = x.tween;
+                        storeTweenOut = doTweenAnimation.tween;
                         break;
                     }
                 }
 
-                stirTweenIn.Restart(true);
-                hintTweenIn.Restart(true);
+                stirTweenOut.Restart(true);
+                hintTweenOut.Restart(true);
                 TakeFreeHintOutIfWarranted();
-                menuTweenIn.Restart(true);
-                storeTweenIn.Restart(true);
+                menuTweenOut.Restart(true);
+                storeTweenOut.Restart(true);
             }
 
             float duration = 0.5f;

@@ -83,7 +83,7 @@ namespace Telvanex.A7
 			case AndroidDialogResult.NO:
 				CandyBase.LogFlurryEvent ("Review Rope Positive - No");
 				// Declining only delays it: the stored threshold is 24 hours from now in UTC, and
-				// reviewReopeShouldShow stays as it was.
+				// reviewRopeShouldShow stays as it was.
 				System.DateTime timeThreshold = System.DateTime.UtcNow.AddHours (24d);
 				CryptoPlayerPrefs.SetString ("reviewRopeTimeThreshold", timeThreshold.ToString ());
 				CryptoPlayerPrefs.Save ();

@@ -346,11 +346,11 @@ namespace Telvanex.A7
 			_currentHintCountText = GameObject.Find("Current Hint Count");
 
 			DOTweenAnimation[] allTweens = _background.GetComponents<DOTweenAnimation>();
-			foreach (DOTweenAnimation daOne in allTweens) {
-				if (daOne.tween.id.Equals("BG_Fade_OUT")) {
-					_bgFadeOutTween = daOne.tween;
-				} else if (daOne.tween.id.Equals("BG_Fade_IN")) {
-					_bgFadeInTween = daOne.tween;
+			foreach (DOTweenAnimation tweenAnimation in allTweens) {
+				if (tweenAnimation.tween.id.Equals("BG_Fade_OUT")) {
+					_bgFadeOutTween = tweenAnimation.tween;
+				} else if (tweenAnimation.tween.id.Equals("BG_Fade_IN")) {
+					_bgFadeInTween = tweenAnimation.tween;
 				}
 			}
 
@@ -568,28 +568,28 @@ namespace Telvanex.A7
 			int curHour = DateTime.Now.Hour;
 			int curMinute = DateTime.Now.Minute;
 
-			int shallowOne = 0;
-			int deepOne = 23*3600 + 24*3600 + UnityEngine.Random.Range(0, 7200);
+			int shallowSeconds = 0;
+			int deepSeconds = 23*3600 + 24*3600 + UnityEngine.Random.Range(0, 7200);
 
 			if (shallowString.Length > 0) {
 				// show a shallow notification at 7pm
 				if (curHour >= 16 && curHour < 19) {
 					// 3 hours + random 0-1 hours
-					shallowOne = 3*3600 + UnityEngine.Random.Range(0, 3600);
+					shallowSeconds = 3*3600 + UnityEngine.Random.Range(0, 3600);
 				} else if (curHour >= 19) {
 					// 23 hours + random 0-2 hours
-					shallowOne = 23*3600 + UnityEngine.Random.Range(0, 7200);
+					shallowSeconds = 23*3600 + UnityEngine.Random.Range(0, 7200);
 				} else {
 					// its between 00 and 15 hours
-					shallowOne = ((19 - curHour))*60*60 - (curMinute*60) + UnityEngine.Random.Range(0, 3600);
+					shallowSeconds = ((19 - curHour))*60*60 - (curMinute*60) + UnityEngine.Random.Range(0, 3600);
 				}
-				int shallowID = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification("Letter Soup", shallowString, shallowOne);
+				int shallowID = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification("Letter Soup", shallowString, shallowSeconds);
 				CryptoPlayerPrefs.SetInt("shallowNotificationID", shallowID);
 			}
 
 			if (deepString.Length > 0) {
-				int deepID = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification("Letter Soup", deepString, deepOne);
-				CryptoPlayerPrefs.SetString("deepNotificationDate", DateTime.UtcNow.AddSeconds(deepOne).ToString());
+				int deepID = SA.Common.Pattern.Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification("Letter Soup", deepString, deepSeconds);
+				CryptoPlayerPrefs.SetString("deepNotificationDate", DateTime.UtcNow.AddSeconds(deepSeconds).ToString());
 				CryptoPlayerPrefs.SetInt("deepNotificationID", deepID);
 			}
 
@@ -601,8 +601,8 @@ namespace Telvanex.A7
 
 			CryptoPlayerPrefs.Save();
 
-			CandyBase.DebugLog("Shallow notification in " + shallowOne + " seconds will be: \n" + shallowString + "\n");
-			CandyBase.DebugLog("Deep notification in " + deepOne + " seconds will be: \n" + deepString + "\n");
+			CandyBase.DebugLog("Shallow notification in " + shallowSeconds + " seconds will be: \n" + shallowString + "\n");
+			CandyBase.DebugLog("Deep notification in " + deepSeconds + " seconds will be: \n" + deepString + "\n");
 		}
 
 		void SetDailyNotifications() {
@@ -685,16 +685,16 @@ namespace Telvanex.A7
 				// we are setting across days using seconds, so we need to have a time during the day
 				// that is not in the middle of the night
 				int fireDifferenceBasedOnClock = 0;
-				DateTime test = DateTime.Now;
-				if (test.Hour >= 9 && test.Hour < 23) {
+				DateTime now = DateTime.Now;
+				if (now.Hour >= 9 && now.Hour < 23) {
 					// exactly 24 hours from now
 					fireDifferenceBasedOnClock = 24*3600;
-				} else if (test.Hour < 19) {
+				} else if (now.Hour < 19) {
 					// 7pm on the next day
-					fireDifferenceBasedOnClock = (24 + (19 - test.Hour))*3600;
+					fireDifferenceBasedOnClock = (24 + (19 - now.Hour))*3600;
 				} else {
 					// 7pm on the day after
-					fireDifferenceBasedOnClock = (19 + (24 - test.Hour))*3600;
+					fireDifferenceBasedOnClock = (19 + (24 - now.Hour))*3600;
 				}
 
 				int fireDifference = fireDifferenceBasedOnClock + (whichDay*86400); // seconds difference from now to next notification
@@ -812,9 +812,9 @@ namespace Telvanex.A7
 		public void Back() {
 			if (CandyBase.IsInteractionBlocked()) return;
 			if (soundEffectsOn) {
-				foreach (AudioSource oneSpk in GetComponentsInChildren<AudioSource>()) {
-					if (oneSpk.name.Equals("Back Button")) {
-						oneSpk.Play();
+				foreach (AudioSource audioSource in GetComponentsInChildren<AudioSource>()) {
+					if (audioSource.name.Equals("Back Button")) {
+						audioSource.Play();
 						break;
 					}
 				}
@@ -907,16 +907,16 @@ namespace Telvanex.A7
 			voiceEffectsOn = CryptoPlayerPrefs.GetInt("voiceEffectsOn") == 1;
 
 			// make sure pack/level is within bounds else back up to the saved lastPack/lastLevel
-			int packOne = CryptoPlayerPrefs.GetInt("currentPack");
-			int levelOne = CryptoPlayerPrefs.GetInt("currentLevel");
+			int pack = CryptoPlayerPrefs.GetInt("currentPack");
+			int level = CryptoPlayerPrefs.GetInt("currentLevel");
 
-			if (packOne > levelTitles.Length) {
-				packOne = CryptoPlayerPrefs.GetInt("lastPack");
-				levelOne = CryptoPlayerPrefs.GetInt("lastLevel");
+			if (pack > levelTitles.Length) {
+				pack = CryptoPlayerPrefs.GetInt("lastPack");
+				level = CryptoPlayerPrefs.GetInt("lastLevel");
 			}
 
-			LevelSelect.instance.currentPack = packOne;
-			Game.instance.currentLevel = levelOne;
+			LevelSelect.instance.currentPack = pack;
+			Game.instance.currentLevel = level;
 
 			hintCount = CryptoPlayerPrefs.GetInt("hintCount");
 			hintsRewardedNeededToBeDisplayed = CryptoPlayerPrefs.GetInt("hintsRewardedNeededToBeDisplayed");
@@ -1126,14 +1126,14 @@ namespace Telvanex.A7
 		void InstructionsTextResizing(GameObject cardObject, Vector2 newCardSize) {
 			float ratioWidth = newCardSize.x / (cardObject.GetComponent<RectTransform>().sizeDelta.x);
 			float ratioHeight = newCardSize.y / (((RectTransform)cardObject.transform).sizeDelta.y);
-			foreach (UnityEngine.UI.Text oneText in cardObject.GetComponentsInChildren<UnityEngine.UI.Text>()) {
-				RectTransform textTransform = (RectTransform)oneText.gameObject.transform;
+			foreach (UnityEngine.UI.Text text in cardObject.GetComponentsInChildren<UnityEngine.UI.Text>()) {
+				RectTransform textTransform = (RectTransform)text.gameObject.transform;
 				textTransform.sizeDelta = new Vector2(textTransform.sizeDelta.x * ratioWidth, textTransform.sizeDelta.y * ratioHeight);
 				textTransform.localPosition = new Vector3(textTransform.localPosition.x * ratioWidth, textTransform.localPosition.y * ratioHeight, textTransform.localPosition.z);
-				oneText.fontSize = Mathf.RoundToInt(oneText.fontSize * ratioWidth);		
+				text.fontSize = Mathf.RoundToInt(text.fontSize * ratioWidth);		
 			}
-			foreach (UnityEngine.UI.Image oneImage in cardObject.GetComponentsInChildren<UnityEngine.UI.Image>()) {
-				RectTransform imageTransform = (RectTransform)oneImage.gameObject.transform;
+			foreach (UnityEngine.UI.Image image in cardObject.GetComponentsInChildren<UnityEngine.UI.Image>()) {
+				RectTransform imageTransform = (RectTransform)image.gameObject.transform;
 				imageTransform.sizeDelta = new Vector2(imageTransform.sizeDelta.x * ratioWidth, imageTransform.sizeDelta.y * ratioHeight);
 				imageTransform.localPosition = new Vector3(imageTransform.localPosition.x * ratioWidth, imageTransform.localPosition.y * ratioHeight, imageTransform.localPosition.z);
 			}
@@ -1145,11 +1145,11 @@ namespace Telvanex.A7
 			if (fade) {
 				_bgFadeOutTween.OnComplete(new DG.Tweening.TweenCallback(() => {
 					_background.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Packgrounds/a7_bg" + pack);
-					AudioSource bgSoundOne = _background.GetComponent<AudioSource>();
-					bgSoundOne.Stop();
-					bgSoundOne.loop = true;
-					bgSoundOne.clip = Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)pack)));
-					bgSoundOne.Play();
+					AudioSource bgSound = _background.GetComponent<AudioSource>();
+					bgSound.Stop();
+					bgSound.loop = true;
+					bgSound.clip = Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)pack)));
+					bgSound.Play();
 					_bgFadeInTween.Restart(true);
 					})
 				);
@@ -1157,11 +1157,11 @@ namespace Telvanex.A7
 			} else {
 				// do it ASAP
 				_background.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/Packgrounds/a7_bg" + pack);
-				AudioSource bgSoundOne = _background.GetComponent<AudioSource>();
-				bgSoundOne.Stop();
-				bgSoundOne.loop = true;
-				bgSoundOne.clip = Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)pack)));
-				bgSoundOne.Play();
+				AudioSource bgSound = _background.GetComponent<AudioSource>();
+				bgSound.Stop();
+				bgSound.loop = true;
+				bgSound.clip = Resources.Load<AudioClip>("Music/a7_msc" + ((int)MusicForPack((PACK_CAFES)pack)));
+				bgSound.Play();
 			}
 
 		}
@@ -1351,77 +1351,77 @@ namespace Telvanex.A7
 			return MaxLettersForDifficulty(DifficultyForPack(pack));
 		}
 		public string NativeWelcomeForPack(PACK_CAFES pack) {
-			string native_one = "Welcome";
+			string welcome = "Welcome";
 			switch (pack) {
 			case PACK_CAFES.CAFE_ITALIAN:
-				native_one = "Benvenuto"; // it
+				welcome = "Benvenuto"; // it
 				break;
             case PACK_CAFES.CAFE_MEXICAN:
             case PACK_CAFES.CAFE_CUBAN:
             case PACK_CAFES.CAFE_SPANISH:
             case PACK_CAFES.CAFE_ARGENTINE:
             case PACK_CAFES.CAFE_PERUVIAN:
-                native_one = "Bienvenido"; // es
+                welcome = "Bienvenido"; // es
 				break;
 			case PACK_CAFES.CAFE_CHINESE:
-				native_one = "Huanyíng"; // zh
+				welcome = "Huanyíng"; // zh
 				break;
 			case PACK_CAFES.CAFE_GREEK:
-				native_one = "Kalosórisma"; // el
+				welcome = "Kalosórisma"; // el
 				break;
 			case PACK_CAFES.CAFE_JAPANESE:
-				native_one = "Yokoso"; // ja
+				welcome = "Yokoso"; // ja
 				break;
             case PACK_CAFES.CAFE_CANADIAN:
             case PACK_CAFES.CAFE_FRENCH:
             case PACK_CAFES.CAFE_MOROCCAN:
             case PACK_CAFES.CAFE_VOODOO:
-				native_one = "Bienvenue"; //fr
+				welcome = "Bienvenue"; //fr
 				break;
 			case PACK_CAFES.CAFE_THAI:
-				native_one = "Yindi txnrạb"; // th
+				welcome = "Yindi txnrạb"; // th
 				break;
 			case PACK_CAFES.CAFE_GERMAN:
-				native_one = "Willkommen"; // de
+				welcome = "Willkommen"; // de
 				break;
 			case PACK_CAFES.CAFE_BRAZILIAN:
-				native_one = "Bem vinda"; // pt
+				welcome = "Bem vinda"; // pt
 				break;
 			case PACK_CAFES.CAFE_INDIAN:
-				native_one = "Svaagat he"; // hi
+				welcome = "Svaagat he"; // hi
 				break;
 			case PACK_CAFES.CAFE_LEBANESE:
-				native_one = "'Ahlaan bik"; // ar
+				welcome = "'Ahlaan bik"; // ar
 				break;
 			case PACK_CAFES.CAFE_KOREAN:
-				native_one = "Hwan-yeong"; // ko
+				welcome = "Hwan-yeong"; // ko
 				break;
 			case PACK_CAFES.CAFE_VIETNAMESE:
-				native_one = "Chào mùng"; // vi
+				welcome = "Chào mùng"; // vi
 				break;
 			case PACK_CAFES.CAFE_TURKISH:
-				native_one = "Karşılama"; // tr
+				welcome = "Karşılama"; // tr
 				break;
 			case PACK_CAFES.CAFE_MONGOLIAN:
-				native_one = "Tavtai morilno uu"; // mn
+				welcome = "Tavtai morilno uu"; // mn
 				break;
 			case PACK_CAFES.CAFE_PERSIAN:
-				native_one = "Khosh Amadid"; // fa
+				welcome = "Khosh Amadid"; // fa
 				break;
 			case PACK_CAFES.CAFE_INDONESIAN:
-				native_one = "Menyambut"; // id
+				welcome = "Menyambut"; // id
 				break;
 			case PACK_CAFES.CAFE_FILIPINO:
-				native_one = "Maligayang pagdating"; // tl
+				welcome = "Maligayang pagdating"; // tl
 				break;
 			case PACK_CAFES.CAFE_AFGHAN:
-				native_one = "Pakheyr"; // ps
+				welcome = "Pakheyr"; // ps
 				break;
 			case PACK_CAFES.CAFE_ETHIOPIAN:
-				native_one = "inikwani dehina met’ahi"; // am
+				welcome = "inikwani dehina met’ahi"; // am
 				break;
 			}
-			return native_one;
+			return welcome;
 		}
 		public SOUP_COLORS SoupForPack(PACK_CAFES pack) {
 			SOUP_COLORS soup = SOUP_COLORS.SOUP_RED;
@@ -1537,52 +1537,52 @@ namespace Telvanex.A7
 		}
 
 		List<KeyValuePair<int, string>> PositionsForGameLevels() {
-			List<KeyValuePair<int, string>> machine = new List<KeyValuePair<int, string>>();
-			machine.Add(new KeyValuePair<int, string>(0, "Dishwasher"));
-			machine.Add(new KeyValuePair<int, string>(15, "Busser"));
-			machine.Add(new KeyValuePair<int, string>(28, "Valet"));
-			machine.Add(new KeyValuePair<int, string>(48, "Cashier"));
-			machine.Add(new KeyValuePair<int, string>(73, "Host"));
-			machine.Add(new KeyValuePair<int, string>(98, "Food Runner"));
-			machine.Add(new KeyValuePair<int, string>(123, "Server"));
-			machine.Add(new KeyValuePair<int, string>(148, "Cocktail Server"));
-			machine.Add(new KeyValuePair<int, string>(173, "Prep Cook"));
-			machine.Add(new KeyValuePair<int, string>(198, "Line Cook"));
-			machine.Add(new KeyValuePair<int, string>(223, "Short Order Cook"));
-			machine.Add(new KeyValuePair<int, string>(248, "Apprentice Chef"));
-			machine.Add(new KeyValuePair<int, string>(273, "Junior Chef"));
-			machine.Add(new KeyValuePair<int, string>(298, "Chef Tournant"));
-			machine.Add(new KeyValuePair<int, string>(323, "Chef Garde Manger"));
-			machine.Add(new KeyValuePair<int, string>(348, "Bartender"));
-			machine.Add(new KeyValuePair<int, string>(373, "Barista"));
-			machine.Add(new KeyValuePair<int, string>(398, "Head Waiter"));
-			machine.Add(new KeyValuePair<int, string>(423, "Expeditor"));
-			machine.Add(new KeyValuePair<int, string>(460, "Assistant Manager"));
-			machine.Add(new KeyValuePair<int, string>(510, "Junior Sous Chef"));
-			machine.Add(new KeyValuePair<int, string>(560, "Saucier"));
-			machine.Add(new KeyValuePair<int, string>(610, "Pastry Chef"));
-			machine.Add(new KeyValuePair<int, string>(660, "Sommelier"));
-			machine.Add(new KeyValuePair<int, string>(710, "Maître D'"));
-			machine.Add(new KeyValuePair<int, string>(760, "Sous Chef"));
-			machine.Add(new KeyValuePair<int, string>(810, "General Manager"));
-			machine.Add(new KeyValuePair<int, string>(860, "Chef de Cuisine"));
-			machine.Add(new KeyValuePair<int, string>(910, "Executive Chef"));
-			machine.Add(new KeyValuePair<int, string>(968, "Restauranteur"));
-			machine.Add(new KeyValuePair<int, string>(1050, "Proprietor"));
-			machine.Add(new KeyValuePair<int, string>(1125, "Eatery Entrepreneur"));
-			machine.Add(new KeyValuePair<int, string>(1175, "Bistro Baron"));
-			machine.Add(new KeyValuePair<int, string>(1225, "Mess Hall Mogul"));
-			machine.Add(new KeyValuePair<int, string>(1275, "Spoon Tycoon"));
-			machine.Add(new KeyValuePair<int, string>(1475, "Cafe Magnate"));
-			machine.Add(new KeyValuePair<int, string>(1975, "Soup Czar"));
-			return machine;
+			List<KeyValuePair<int, string>> positions = new List<KeyValuePair<int, string>>();
+			positions.Add(new KeyValuePair<int, string>(0, "Dishwasher"));
+			positions.Add(new KeyValuePair<int, string>(15, "Busser"));
+			positions.Add(new KeyValuePair<int, string>(28, "Valet"));
+			positions.Add(new KeyValuePair<int, string>(48, "Cashier"));
+			positions.Add(new KeyValuePair<int, string>(73, "Host"));
+			positions.Add(new KeyValuePair<int, string>(98, "Food Runner"));
+			positions.Add(new KeyValuePair<int, string>(123, "Server"));
+			positions.Add(new KeyValuePair<int, string>(148, "Cocktail Server"));
+			positions.Add(new KeyValuePair<int, string>(173, "Prep Cook"));
+			positions.Add(new KeyValuePair<int, string>(198, "Line Cook"));
+			positions.Add(new KeyValuePair<int, string>(223, "Short Order Cook"));
+			positions.Add(new KeyValuePair<int, string>(248, "Apprentice Chef"));
+			positions.Add(new KeyValuePair<int, string>(273, "Junior Chef"));
+			positions.Add(new KeyValuePair<int, string>(298, "Chef Tournant"));
+			positions.Add(new KeyValuePair<int, string>(323, "Chef Garde Manger"));
+			positions.Add(new KeyValuePair<int, string>(348, "Bartender"));
+			positions.Add(new KeyValuePair<int, string>(373, "Barista"));
+			positions.Add(new KeyValuePair<int, string>(398, "Head Waiter"));
+			positions.Add(new KeyValuePair<int, string>(423, "Expeditor"));
+			positions.Add(new KeyValuePair<int, string>(460, "Assistant Manager"));
+			positions.Add(new KeyValuePair<int, string>(510, "Junior Sous Chef"));
+			positions.Add(new KeyValuePair<int, string>(560, "Saucier"));
+			positions.Add(new KeyValuePair<int, string>(610, "Pastry Chef"));
+			positions.Add(new KeyValuePair<int, string>(660, "Sommelier"));
+			positions.Add(new KeyValuePair<int, string>(710, "Maître D'"));
+			positions.Add(new KeyValuePair<int, string>(760, "Sous Chef"));
+			positions.Add(new KeyValuePair<int, string>(810, "General Manager"));
+			positions.Add(new KeyValuePair<int, string>(860, "Chef de Cuisine"));
+			positions.Add(new KeyValuePair<int, string>(910, "Executive Chef"));
+			positions.Add(new KeyValuePair<int, string>(968, "Restauranteur"));
+			positions.Add(new KeyValuePair<int, string>(1050, "Proprietor"));
+			positions.Add(new KeyValuePair<int, string>(1125, "Eatery Entrepreneur"));
+			positions.Add(new KeyValuePair<int, string>(1175, "Bistro Baron"));
+			positions.Add(new KeyValuePair<int, string>(1225, "Mess Hall Mogul"));
+			positions.Add(new KeyValuePair<int, string>(1275, "Spoon Tycoon"));
+			positions.Add(new KeyValuePair<int, string>(1475, "Cafe Magnate"));
+			positions.Add(new KeyValuePair<int, string>(1975, "Soup Czar"));
+			return positions;
 		}
 		public string PositionForGameLevelsCompleted(int level) {
 			if (level < 0) { level = 0; }
 			string result = string.Empty;
-			foreach (KeyValuePair<int, string> ordeal in PositionsForGameLevels()) {
-				if (level >= ordeal.Key) {
-					result = ordeal.Value;
+			foreach (KeyValuePair<int, string> position in PositionsForGameLevels()) {
+				if (level >= position.Key) {
+					result = position.Value;
 				} else {
 					break;
 				}
@@ -1592,8 +1592,8 @@ namespace Telvanex.A7
 		public int GameLevelsUntilNextPosition(int pack, int level) {
 			int count = LevelsCountAtPackAndLevel(pack, level);
 			int result = 0;
-			foreach (KeyValuePair<int, string> ordeal in PositionsForGameLevels()) {
-				result = ordeal.Key;
+			foreach (KeyValuePair<int, string> position in PositionsForGameLevels()) {
+				result = position.Key;
 				if (count < result) {
 					break;
 				}
@@ -1603,13 +1603,13 @@ namespace Telvanex.A7
 		public string LevelDefinitionForLevelAndPack(int level, int pack) {
 			Dictionary<String, System.Object> info = _packLevels[pack][level];
 			string fullTextForLevel = string.Empty;
-			foreach (string charOne in (string[])info["chars"]) {
-				fullTextForLevel += charOne;
+			foreach (string character in (string[])info["chars"]) {
+				fullTextForLevel += character;
 			}
 			fullTextForLevel += ("," + info["theme"] + ",");
 			string[] solutions = (string[])info["solutions"];
-			foreach (string oneSolution in solutions) {
-				fullTextForLevel += (oneSolution + ",");
+			foreach (string solution in solutions) {
+				fullTextForLevel += (solution + ",");
 			}
 			return (fullTextForLevel);
 		}
@@ -1670,21 +1670,21 @@ namespace Telvanex.A7
 				OnProcessingPurchasedProduct(result.Purchase);
 
 				if (_productInfoDict != null) {
-					Dictionary<string, string> dictOne = new Dictionary<string, string>();
-					dictOne.Add("af_content_type", "Hints");
-					dictOne.Add("af_content_id", result.Purchase.SKU);
-					dictOne.Add("af_quantity", "1");
-					AppsFlyer.validateReceipt(AndroidNativeSettings.Instance.base64EncodedPublicKey, result.Purchase.OriginalJson, result.Purchase.Signature, _productInfoDict[result.Purchase.SKU]["price"], _productInfoDict[result.Purchase.SKU]["currency"], dictOne);
+					Dictionary<string, string> appsFlyerParameters = new Dictionary<string, string>();
+					appsFlyerParameters.Add("af_content_type", "Hints");
+					appsFlyerParameters.Add("af_content_id", result.Purchase.SKU);
+					appsFlyerParameters.Add("af_quantity", "1");
+					AppsFlyer.validateReceipt(AndroidNativeSettings.Instance.base64EncodedPublicKey, result.Purchase.OriginalJson, result.Purchase.Signature, _productInfoDict[result.Purchase.SKU]["price"], _productInfoDict[result.Purchase.SKU]["currency"], appsFlyerParameters);
 
 					int priceInCents = (int)Math.Round(float.Parse(_productInfoDict[result.Purchase.SKU]["price"]) * 100);
 					GameAnalyticsSDK.GameAnalytics.NewBusinessEventGooglePlay(_productInfoDict[result.Purchase.SKU]["currency"], priceInCents, "Hints", result.Purchase.SKU, "Store", result.Purchase.OriginalJson, result.Purchase.Signature);
 
 					// also send event to facebook
-					Dictionary<string, object> dictGo = new Dictionary<string, object>();
-					dictGo.Add("content_type", "Hints");
-					dictGo.Add("content_id", result.Purchase.SKU);
-					dictGo.Add("quantity", "1");
-					Facebook.Unity.FB.LogPurchase(float.Parse(_productInfoDict[result.Purchase.SKU]["price"]), _productInfoDict[result.Purchase.SKU]["currency"], dictGo);
+					Dictionary<string, object> facebookParameters = new Dictionary<string, object>();
+					facebookParameters.Add("content_type", "Hints");
+					facebookParameters.Add("content_id", result.Purchase.SKU);
+					facebookParameters.Add("quantity", "1");
+					Facebook.Unity.FB.LogPurchase(float.Parse(_productInfoDict[result.Purchase.SKU]["price"]), _productInfoDict[result.Purchase.SKU]["currency"], facebookParameters);
 				}
 			} else {
 				CandyBase.DebugLog("Product Purchase Failed: " + result.Response.ToString() + " " + result.Message);
@@ -1745,10 +1745,10 @@ namespace Telvanex.A7
 			if (!CryptoPlayerPrefs.HasKey("userHasPurchasedBefore")) {
 				CryptoPlayerPrefs.SetInt("userHasPurchasedBefore", 1);
 				int levelUserCompleted = Main.MainInstance().LevelsCountAtPackAndLevel(CryptoPlayerPrefs.GetInt("currentPack"), CryptoPlayerPrefs.GetInt("currentLevel"));
-				string eventOne = "Progress - First Purchase";
-				Dictionary<string, string> paramsAnalOne = new Dictionary<string, string>();
-				paramsAnalOne.Add("Level", string.Empty + (levelUserCompleted + 1));
-				CandyBase.LogFlurryEventWithParameters(eventOne, paramsAnalOne);
+				string eventName = "Progress - First Purchase";
+				Dictionary<string, string> parameters = new Dictionary<string, string>();
+				parameters.Add("Level", string.Empty + (levelUserCompleted + 1));
+				CandyBase.LogFlurryEventWithParameters(eventName, parameters);
 			}
 
 			CryptoPlayerPrefs.Save();
@@ -1770,10 +1770,10 @@ namespace Telvanex.A7
 				CandyBase.DebugLog("*Time in SETTINGS: " + lastInterstitialTimeStamp);
 				lastInterstitialTimeStamp = lastInterstitialTimeStamp.AddSeconds(secondsBetweenRewards);
 			} else {
-				string eventOne = "Bug - Out of Business";
-				Dictionary<string, string> paramsAnalOne = new Dictionary<string, string>();
-				paramsAnalOne.Add("Type", "Interstitial");
-				CandyBase.LogFlurryEventWithParameters(eventOne, paramsAnalOne);
+				string eventName = "Bug - Out of Business";
+				Dictionary<string, string> parameters = new Dictionary<string, string>();
+				parameters.Add("Type", "Interstitial");
+				CandyBase.LogFlurryEventWithParameters(eventName, parameters);
 				return;
 			}
 			CandyBase.DebugLog("Time for TEST: " + lastInterstitialTimeStamp);
@@ -1817,10 +1817,10 @@ namespace Telvanex.A7
 				CandyBase.DebugLog("Time in SETTINGS: " + lastInterstitialTimeStamp);
 				lastInterstitialTimeStamp = lastInterstitialTimeStamp.AddSeconds(secondsBetweenRewards);
 			} else {
-				string eventOne = "Bug - Out of Business";
-				Dictionary<string, string> paramsAnalOne = new Dictionary<string, string>();
-				paramsAnalOne.Add("Type", "Interstitial");
-				CandyBase.LogFlurryEventWithParameters(eventOne, paramsAnalOne);
+				string eventName = "Bug - Out of Business";
+				Dictionary<string, string> parameters = new Dictionary<string, string>();
+				parameters.Add("Type", "Interstitial");
+				CandyBase.LogFlurryEventWithParameters(eventName, parameters);
 				return;
 			}
 			userQualifiesForInterstitial = (eligibleForAds && (DateTime.UtcNow > lastInterstitialTimeStamp) && CandyBase.instance.IsInterstitialAdAvailable());
@@ -1901,7 +1901,7 @@ namespace Telvanex.A7
 				if ((amount > curLevelCount) && (amount > 0) && (amount <= _totalGameLevels)) {
 
 					// Get the sophistication reward for the added levels!
-					int SophisticationReward = 0;
+					int sophisticationReward = 0;
 					for (int packs = currentPack; packs <= pack; packs++) {
 						for (int lvl=1; lvl<=MainInstance().TotalLevelsForPack(packs); lvl++) {
 							if (packs == currentPack) {
@@ -1914,7 +1914,7 @@ namespace Telvanex.A7
 									continue;
 								}
 							}
-							SophisticationReward += MainInstance().SophisticationRewardedPerLevelInPack(packs);
+							sophisticationReward += MainInstance().SophisticationRewardedPerLevelInPack(packs);
 						}
 						if (packs != pack) {
 							MainInstance().hintsRewardedNeededToBeDisplayed += MainInstance().hintsRewardedForPackCompletion;
@@ -1923,13 +1923,13 @@ namespace Telvanex.A7
 
 					CryptoPlayerPrefs.SetInt("currentPack", pack);
 					CryptoPlayerPrefs.SetInt("currentLevel", level);
-					CryptoPlayerPrefs.SetInt("totalSophistication", MainInstance().totalSophistication + SophisticationReward);
+					CryptoPlayerPrefs.SetInt("totalSophistication", MainInstance().totalSophistication + sophisticationReward);
 					CryptoPlayerPrefs.Save();
-					MainInstance().totalSophistication += SophisticationReward;
+					MainInstance().totalSophistication += sophisticationReward;
 
 					// show the restart message
-					AndroidMessage msgOne = AndroidMessage.Create("Success", "Your progress has been restored!\n\nPlease re-launch the app.");
-					msgOne.ActionComplete += (AndroidDialogResult obj) =>  {
+					AndroidMessage message = AndroidMessage.Create("Success", "Your progress has been restored!\n\nPlease re-launch the app.");
+					message.ActionComplete += (AndroidDialogResult obj) =>  {
 						ExitingApp();
 						Application.Quit();
 					};

@@ -60,10 +60,9 @@ namespace Telvanex.A7
 				_enabled = value;
 
 				Color cWhite = new Color(1f,1f,1f,1f);
-				// Full red and green with no blue, so this is yellow, not green.
-				Color cGreen = new Color(1f,1f,0f,1f);
+				Color cYellow = new Color(1f,1f,0f,1f);
 				Color cWhiteLowAlpha = new Color(1f,1f,1f,0.2f);
-				Color cWhiteMidAlpha = new Color(1f,1f,1f,0.15f);
+				Color cWhiteLowestAlpha = new Color(1f,1f,1f,0.15f);
 
 				foreach (Transform child in transform)
 				{
@@ -75,14 +74,14 @@ namespace Telvanex.A7
 						}
 						else
 						{
-							child.GetComponent<Image>().color = cWhiteMidAlpha;
+							child.GetComponent<Image>().color = cWhiteLowestAlpha;
 						}
 					}
 					else if(child.gameObject.name.Equals("Pack Title"))
 					{
 						if(_enabled)
 						{
-							child.GetComponent<Text>().color = cGreen;
+							child.GetComponent<Text>().color = cYellow;
 						}
 						else
 						{
@@ -121,7 +120,7 @@ namespace Telvanex.A7
 						else
 						{
 							child.GetComponent<Image>().sprite = PackSelect.instance.lockSprite;
-							child.GetComponent<Image>().color = cWhiteMidAlpha;
+							child.GetComponent<Image>().color = cWhiteLowestAlpha;
 						}
 					}
 					else

@@ -335,11 +335,11 @@ namespace Telvanex.A7
 			scrollRect.StopMovement();
 
 			//multiply by damping factor twice to exceed (likely almost twice) the offset so we can snap back after that applied damping
-			float damping = -scrollContent.localPosition.y*2*(1.0f + scrollRect.decelerationRate);
+			float velocity = -scrollContent.localPosition.y*2*(1.0f + scrollRect.decelerationRate);
 
 			//move content a little above the top to make sure we have enough velocity to bounce back to the top... sometimes it stops right at the top without this
 			scrollContent.localPosition = new Vector3(scrollContent.localPosition.x, scrollContent.localPosition.y - 1, scrollContent.localPosition.z);
-			scrollRect.velocity = new Vector2(0, damping);
+			scrollRect.velocity = new Vector2(0, velocity);
 		}
 
 		public override void SlideIn(CandySlideDirection direction, bool isCover = false, float slideDuration = -1, float delay = 0)

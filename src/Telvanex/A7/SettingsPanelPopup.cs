@@ -242,9 +242,9 @@ namespace Telvanex.A7
 
 		private void EnglishToggleWarn(string languageName)
 		{
-			string title = "Are you sure you want to change your game to " + languageName + " English?\nThis will reset any solved words on your current level(s).";
+			string message = "Are you sure you want to change your game to " + languageName + " English?\nThis will reset any solved words on your current level(s).";
 
-			AndroidDialog dialog = AndroidDialog.Create("Confirm", title);
+			AndroidDialog dialog = AndroidDialog.Create("Confirm", message);
 			dialog.ActionComplete+= OnDialogCloseEnglishChange;
 		}
 
